@@ -1,0 +1,46 @@
+using System;
+using System.Resources;
+using System.Windows.Markup;
+
+namespace CyneVel
+{
+    [MarkupExtensionReturnType(typeof(string))]
+    public class TranslateExtension : MarkupExtension
+    {
+        private const string NotFoundError = "#StringNotFound#";
+        private string _key;
+
+        public TranslateExtension(string key)
+        {
+            this._key = key;
+        }
+
+        public override object ProvideValue(IServiceProvider serviceProvider)
+        {
+            if (string.IsNullOrEmpty(_key))
+                return NotFoundError;
+
+            // A key such as "Strings.Title" splits at the first dot only: "Strings" picks the
+            // resource file, "Title" the entry.
+            var kyeParts = _key.Split(new[] { '.' }, 2);
+            var MyResourceManager = new ResourceManager("CyneVel.Properties." + kyeParts[0], System.Reflection.Assembly.GetExecutingAssembly());
+            // A key without a dot makes kyeParts[1] throw, which lands in the catch and returns
+            // NotFoundError.
+            try
+            {
+                return MyResourceManager.GetString(kyeParts[1]) ?? NotFoundError;
+            }
+            catch
+            {
+                return NotFoundError;
+            }
+        }
+
+    }
+
+
+
+
+
+
+}
