@@ -53,8 +53,9 @@ namespace CoreObjects
                 return false;
 
             // Single() throws unless each selected number appears exactly once in points3D, so the
-            // two geometries must be represented there with their normals.
-            value1 = algClass.Compute(points3D.Where(x => x.Number == _selected[0].Number).Single().Normal, points3D.Where(x => x.Number == _selected[1].Number).Single().Normal);
+            // two geometries must be represented there with their normals. The plug-in answers in
+            // radians; value1 holds degrees.
+            value1 = algClass.Compute(points3D.Where(x => x.Number == _selected[0].Number).Single().Normal, points3D.Where(x => x.Number == _selected[1].Number).Single().Normal) * 180 / Math.PI;
 
 
             // Placement mirrors distance: BasePoint is the midpoint between the two elements and

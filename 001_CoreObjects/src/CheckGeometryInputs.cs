@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CoreObjects.Properties;
+using SharedDataStructures;
 
 namespace CoreObjects
 {

@@ -20,11 +20,11 @@ namespace CoreObjects
          public override string Type { get { return Properties.geometryResources.CutPlane; } }
 
          /// <summary>
-         /// Two input planes give an intersection cut; any other count gives the angle variant.
+         /// Two input planes give the cut of two planes; three give the cut of three planes.
          /// </summary>
          public override GeometryTypes typeCode
          {
-             get { if (selected.Count == 2) return GeometryTypes.cutPlaneForInterSection; else return  GeometryTypes.cutPlaneForInterSectionAngle;}
+             get { if (selectedGeometry.Count == 2) return GeometryTypes.Cut2Planes; else return  GeometryTypes.Cut3Planes;}
          }
        
         public override void CalcDeformation()

@@ -54,7 +54,7 @@ namespace CoreObjects
 
             // The element takes the plug-in's result even when it did not converge; valid and the
             // return value then report that it is unusable.
-            Cylinder3D ret = algClass.Compute(_selected);
+            SharedDataStructures.Cylinder3D ret = algClass.Compute(_selected);
 
             this.BasePoint = ret.Center;
             this.Normal = ret.Normal;
@@ -73,7 +73,7 @@ namespace CoreObjects
             ICylinder3D algClass = (ICylinder3D)Activator.CreateInstance(algType, parameters);
             // No IsAvailable check is made here, unlike in Compute, so deviations are computed
             // from whatever axis and radius the element currently holds.
-            algClass.CalcDeviationParameters(new Cylinder3D(this.BasePoint, this.Normal, this.value1), _selected, out maxAbsolutDistance, out minAbsolutDistance, out meanAbsolutDistance);
+            algClass.CalcDeviationParameters(new SharedDataStructures.Cylinder3D(this.BasePoint, this.Normal, this.value1), _selected, out maxAbsolutDistance, out minAbsolutDistance, out meanAbsolutDistance);
             updateGeoTableForDeviation();
         }
 

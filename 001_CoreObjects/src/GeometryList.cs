@@ -201,7 +201,7 @@ namespace CoreObjects
             }
 
             // Angles get no derived point, so they cannot serve as input to other shapes.
-            if( g.typeCode != GeometryTypes.angle) points3D.CreatePointForGeometry(this[index]);
+            if( g.typeCode != GeometryTypes.Angle) points3D.CreatePointForGeometry(this[index]);
             g.CalcDeviation2();
 
             if (index >= this.Count) return "";
@@ -240,7 +240,7 @@ namespace CoreObjects
         public new void Add(Geometry g)
         {
             base.Add(g);
-            if(g.valid&& g.typeCode != GeometryTypes.angle) points3D.CreatePointForGeometry(g);
+            if(g.valid&& g.typeCode != GeometryTypes.Angle) points3D.CreatePointForGeometry(g);
         }
 
         public void addDistance(List<int> pointList)
@@ -321,40 +321,40 @@ namespace CoreObjects
                 g = null;
                 switch (t.type)
                 {
-                    case GeometryTypes.sphere:
+                    case GeometryTypes.Sphere:
                         g = new sphere(t, Canvas3D, points3D, this);
                         break;
-                    case GeometryTypes.plane:
+                    case GeometryTypes.Plane:
                         g = new plane(t, Canvas3D, points3D, this);
                         break;
-                    case GeometryTypes.circle:
+                    case GeometryTypes.Circle:
                         g = new Circle(t, Canvas3D, points3D, this);
                         break;
-                    case GeometryTypes.distance:
+                    case GeometryTypes.Distance:
                         g = new distance(t, Canvas3D, points3D, this);
                         break;
-                    case GeometryTypes.cylinder:
+                    case GeometryTypes.Cylinder:
                         g = new Cylinder(t, Canvas3D, points3D, this);
                         break;
-                    case GeometryTypes.pointPlaneProjection:
+                    case GeometryTypes.PointPlaneProjection:
                         g = new pointPlaneProjection(t, Canvas3D, points3D, this);
                         break;
-                    case GeometryTypes.angle:
+                    case GeometryTypes.Angle:
                         g = new Angle(t, Canvas3D, points3D, this);
                         break;
-                    case GeometryTypes.cutPlaneForInterSection:
+                    case GeometryTypes.Cut2Planes:
                         g = new CutPlane(t, Canvas3D, points3D, this);
                         break;
                     // Both cut plane codes map to the same class; CutPlane tells them apart by its
                     // input count.
-                    case GeometryTypes.cutPlaneForInterSectionAngle:
+                    case GeometryTypes.Cut3Planes:
                         g = new CutPlane(t, Canvas3D, points3D, this);
                         break;
                 }
                 if (g == null) continue;
                 base.Add(g);
                 // Points are created without refresh in the loop and refreshed once at the end.
-                if (g.valid && g.typeCode != GeometryTypes.angle) points3D.CreatePointForGeometryWithoutRefresh(g);
+                if (g.valid && g.typeCode != GeometryTypes.Angle) points3D.CreatePointForGeometryWithoutRefresh(g);
             }
 
             points3D.RefreshPointsList();

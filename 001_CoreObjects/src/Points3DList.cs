@@ -95,7 +95,7 @@ namespace CoreObjects
                         continue;
                     if (p.defoArrow3D != null)
                         p.ShowArrow = _showDefoArrow;
-                    else if (_showDefoArrow != Points3D.ArrowShow.NoArrow)
+                    else if (_showDefoArrow != Points3D.ArrowShow.NotShow)
                         p.UpdateArrow();
                 }   
             }

@@ -65,7 +65,7 @@ namespace CoreObjects
 
         /// <summary>
         /// Any exception during loading leaves the mesh invalid and hidden instead of propagating.
-        /// STL and OBJ both go through LoaderSTL. Only PLY can report colours, and a coloured file
+        /// STL goes through LoaderSTL and OBJ through LoaderOBJ. Only PLY can report colours, and a coloured file
         /// clears UserSelectedColor.
         /// </summary>
         public STLMesh(string filename, Filetype type, Brush userBrush, bool doubleSided)
@@ -77,8 +77,10 @@ namespace CoreObjects
             {
                 List<IFace> _faces = null;
                 bool colored = false;
-                if (type == Filetype.stl || type == Filetype.obj)
+                if (type == Filetype.stl)
                     _faces = LoaderSTL.load(filename, false);
+                else if (type == Filetype.obj)
+                    _faces = LoaderOBJ.load(filename);
                 else if (type == Filetype.ply)
                     _faces = LoaderPLY.load(filename, out colored);
                 _userSelectedColor = !colored;

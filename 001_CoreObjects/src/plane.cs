@@ -236,7 +236,7 @@ namespace CoreObjects
 
         public override GeometryTypes typeCode
         {
-            get { return GeometryTypes.plane; }
+            get { return GeometryTypes.Plane; }
         }
 
         public override string Value

@@ -68,7 +68,7 @@ namespace CoreObjects
 
         public override SharedDataStructures.GeometryTypes typeCode
         {
-            get { return SharedDataStructures.GeometryTypes.ProjectionPoint3D; }
+            get { return SharedDataStructures.GeometryTypes.PointPlaneProjection; }
         }
 
         public override void CalcDeformation()

@@ -49,7 +49,7 @@ namespace CoreObjects
             ISphere3D p = (ISphere3D)Activator.CreateInstance(t);
             if (!p.IsAvailable) return false;
 
-            Sphere3D piece = p.Compute(_selected);
+            SharedDataStructures.Sphere3D piece = p.Compute(_selected);
             BasePoint = piece.Center;
             value1 = piece.Radius;
             valid = true;
@@ -65,14 +65,14 @@ namespace CoreObjects
 
             // Deviations come only from the plug-in; without one, the previous values stay and the
             // table is not updated.
-            p.CalcDeviationParameters(new Sphere3D(BasePoint, value1), _selected, out maxAbsolutDistance, out minAbsolutDistance, out meanAbsolutDistance);
+            p.CalcDeviationParameters(new SharedDataStructures.Sphere3D(BasePoint, value1), _selected, out maxAbsolutDistance, out minAbsolutDistance, out meanAbsolutDistance);
 
             updateGeoTableForDeviation();
         }
 
         public override GeometryTypes typeCode
         {
-            get { return GeometryTypes.sphere; }
+            get { return GeometryTypes.Sphere; }
         }
 
         public override void CalcDeformation()
