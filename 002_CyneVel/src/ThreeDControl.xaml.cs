@@ -243,7 +243,7 @@ namespace CyneVel
                 return;
             // One mesh is loaded per call. The first camera uses it directly and every later
             // camera uses a clone, so each camera has its own model instance.
-            STLMesh data = new STLMesh("camera", STLMesh.Filetype.STL, Brushes.LightBlue, false);
+            STLMesh data = new STLMesh("camera", STLMesh.Filetype.stl, Brushes.LightBlue, false);
             if (!data.valid()) return; // test for valid stlData, else no cameras will be drawn
             
             for (int i = 0; i < images.Count; i++)
@@ -440,7 +440,7 @@ namespace CyneVel
             {
                 // Point labels are only moved when they can be visible. This skips projecting
                 // every point on each mouse move otherwise.
-                if ((ptsList.ShowNumbers) || (ptsList.ShowDefoArrow == Points3D.ArrowShow.BothArrows))
+                if ((ptsList.ShowNumbers) || (ptsList.ShowDefoArrow == Points3D.ArrowShow.ShowArrowWithLabel))
                 {
                     foreach (Points3D pt in ptsList)
                     {
@@ -479,7 +479,7 @@ namespace CyneVel
                 return;
             if (pt.ball.LabelBlock.Visibility == Visibility.Visible)
                 MoveLabel(pt.ball.LabelBlock, pt.Point);
-            if (ptsList.ShowDefoArrow == Points3D.ArrowShow.BothArrows)
+            if (ptsList.ShowDefoArrow == Points3D.ArrowShow.ShowArrowWithLabel)
             {
                 if ((pt.defoArrow3D != null) && (pt.defoArrow3D.arrowLabel != null))//code <2011-11-20>:
                     if (pt.defoArrow3D.arrowLabel.Visibility == Visibility.Visible)
@@ -1120,9 +1120,9 @@ namespace CyneVel
             if (index != -1)
             {
                 Points3D pt = BundleViewData.points3D[index];
-                // The box is reset to the normal state before it is moved, so a box in any other
-                // state is shown again at its new slot.
-                pt.defoBox.state = deformationBox.boxState.normal;
+                // The box is shown in its large state before it is moved, so a minimised box is
+                // shown again at its new slot.
+                pt.defoBox.state = deformationBox.boxState.max;
                 pt.defoBox.setBoxPos(X, Y);
             }
         }
