@@ -55,6 +55,9 @@ namespace CoreObjects
             Type t = Options.getPlugInClasstype("IBundleProvider");
             if (t != null)
                 BundleProvider = (IBundleProvider)Activator.CreateInstance(t);
+            // Manual points follow the licence of the point adjustment plug-in.
+            Type adjust = Options.getPlugInClasstype("IAdjustPoint");
+            images.ManualPointsList.ManualPointsOn = adjust != null && ((IAdjustPoint)Activator.CreateInstance(adjust)).IsAvailable;
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -183,8 +186,7 @@ namespace CoreObjects
         }
 
         /// <summary>
-        /// Replaces the images by the serialized ones; an image without its own camera gets the
-        /// first of the given cameras.
+        /// Replaces the images by the serialized ones.
         /// </summary>
         public void getImages(List<ImageSerialize> ims, List<CameraSerialize> cams)
         {
@@ -194,13 +196,18 @@ namespace CoreObjects
             images.ManualPointsList.Clear();
             images.Clear();
             for (int i = 0; i < ims.Count; i++)
-            {
-                ImageSerialize s = ims[i];
-                CameraSerialize cam = s.CameraID ?? cams.FirstOrDefault() ?? new CameraSerialize();
-                images.Add(new Image(cam, s.AcquisitionDateTime, s.HomogenousMatrix, s.Oriented, s.PictureName,
-                    s.Points2DList.Select(p => new Points2D(p)).ToList(), s.Width, s.Height, 1.0, i, 0));
-            }
+                images.Add(NewImage(ims[i], cams, i));
             images.LoadManualPoints(ims);
+        }
+
+        /// <summary>
+        /// The image of a serialized one; without its own camera it gets the first given camera.
+        /// </summary>
+        public static Image NewImage(ImageSerialize s, List<CameraSerialize> cams, int index)
+        {
+            CameraSerialize cam = s.CameraID ?? cams.FirstOrDefault() ?? new CameraSerialize();
+            return new Image(cam, s.AcquisitionDateTime, s.HomogenousMatrix, s.Oriented, s.PictureName,
+                s.Points2DList.Select(p => new Points2D(p)).ToList(), s.Width, s.Height, 1.0, index, 0);
         }
 
         /// <summary>

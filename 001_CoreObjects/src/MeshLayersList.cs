@@ -27,6 +27,7 @@ namespace CoreObjects
         {
             // An invalid mesh stays in the list but is not drawn.
             base.Add(m);
+            m.NeedToSaveChanged += OnNeedToSaveChanged;
             Draw3D.DrawSTL(m, "stl", Canvas3D);
             OnNeedToSaveChanged(true);
         }
