@@ -46,7 +46,7 @@ namespace CoreObjects
             master.PropertyChanged += ManualPointsList.MasterChanged;
             foreach (Image image in this)
             {
-                image.ManualPointList.Add(new ManualPoint(master, image, row, column, canvasWidth, canvasHeight));
+                image.ManualPointList.Add(watch(new ManualPoint(master, image, row, column, canvasWidth, canvasHeight)));
                 image.EpipolarLineList.Add(new EpipolareLine(master));
             }
             manualNumbers.Add(nr);
@@ -109,6 +109,15 @@ namespace CoreObjects
         }
 
         /// <summary>
+        /// Recomputes the 3D points each time the user has dragged the marker.
+        /// </summary>
+        private ManualPoint watch(ManualPoint marker)
+        {
+            marker.DragCompleted += (sender, e) => ComputeManualPoints();
+            return marker;
+        }
+
+        /// <summary>
         /// Projects p into the image with pose m and camera parameters camera through the
         /// IReproject plug-in. Without the plug-in row and col are 0 and the result is false.
         /// </summary>
@@ -165,7 +174,7 @@ namespace CoreObjects
                         manualNumbers.Add(saved.Nr);
                         ManualPointsList.Add(master);
                     }
-                    this[i].ManualPointList.Add(new ManualPoint(master, this[i], saved));
+                    this[i].ManualPointList.Add(watch(new ManualPoint(master, this[i], saved)));
                 }
             }
 
@@ -174,7 +183,7 @@ namespace CoreObjects
                 foreach (Image image in this)
                 {
                     if (!image.ManualPointList.Any(x => x.Master == master))
-                        image.ManualPointList.Add(new ManualPoint(master, image, new ManualPointSerialize { Row = image.Height / 2.0, Column = image.Width / 2.0 }));
+                        image.ManualPointList.Add(watch(new ManualPoint(master, image, new ManualPointSerialize { Row = image.Height / 2.0, Column = image.Width / 2.0 })));
                     image.EpipolarLineList.Add(new EpipolareLine(master));
                 }
             }

@@ -23,6 +23,11 @@ namespace CoreObjects
         public ManualPointMaster Master;
 
         /// <summary>
+        /// The user has finished dragging the marker; raised after the move.
+        /// </summary>
+        public event System.EventHandler DragCompleted;
+
+        /// <summary>
         /// True once the user has dragged the marker. A real change counts the master's
         /// CntHasBeenMoved up or down.
         /// </summary>
@@ -81,6 +86,11 @@ namespace CoreObjects
                 Vector p = toCanvas();
                 Move(p.X + e.HorizontalChange, p.Y + e.VerticalChange, false);
                 HasBeenMoved = true;
+            };
+            Thumb.DragCompleted += (sender, e) =>
+            {
+                if (DragCompleted != null)
+                    DragCompleted(this, System.EventArgs.Empty);
             };
             NumberTextBlock = new TextBlock
             {

@@ -138,6 +138,11 @@ namespace CyneVel
             {
                 this.ManualPointsButton.Visibility = Visibility.Hidden;
             }
+            // The tree lists the manual points with the images below each, so that its
+            // SelectedItem is the ManualPointMaster or Image itself; the children bind to the
+            // tree's DataContext.
+            manualPointsTreeView.DataContext = images;
+            manualPointsTreeView.ItemsSource = images.ManualPointsList;
 
             // complete redraw nach run
             canvasSizeRedraw(new Size(canvPicture.ActualWidth, canvPicture.ActualHeight));
@@ -188,7 +193,7 @@ namespace CyneVel
                             xArrowDot * 0.04, homXY.Length, 1,
                             Options.arrowXBrush, "x");
                         xArrow.sizeChange(canvCompleteScreen.ActualHeight, canvCompleteScreen.ActualWidth);
-                        xArrow.Show(hidePointNumber: true);
+                        xArrow.Show(false);
 
                     }
                     
@@ -204,7 +209,7 @@ namespace CyneVel
                             xArrowDot * 0.04, homXY.Length, 1,
                             Options.arrowYBrush, "y");
                         yArrow.sizeChange(canvCompleteScreen.ActualHeight, canvCompleteScreen.ActualWidth);
-                        yArrow.Show(hidePointNumber: true);
+                        yArrow.Show(false);
                     }
                     // zArrow
                     if(ImagesList.ReprojectPoint(images[pictureNumber].homogenousMatrix, parametersArray, new Point3D(0, 0, 1), out homY2, out homX2))
@@ -218,7 +223,7 @@ namespace CyneVel
                             xArrowDot * 0.04, homXY.Length, 1,
                             Options.arrowZBrush, "z");
                         zArrow.sizeChange(canvCompleteScreen.ActualHeight, canvCompleteScreen.ActualWidth);
-                        zArrow.Show(hidePointNumber: true);
+                        zArrow.Show(false);
                     }
                 }
                 redrawCoordinateCross();
@@ -528,12 +533,22 @@ namespace CyneVel
             }
         }
 
+        /// <summary>
+        /// Detaches the crosses from their 3D points and from this view, and empties the picture
+        /// canvas: the manual-point markers and epipolar labels on it belong to the images and
+        /// must be free for the next view that shows them.
+        /// </summary>
         public void DestroyAssociatedCanvas()
         {
-            foreach(var item in pointObject)
+            if(pointObject != null)
             {
-                item.pointNumber2DChanged -= writeBackPointNumber2D;
+                foreach(var item in pointObject)
+                {
+                    item.DestroyEvent();
+                    item.pointNumber2DChanged -= writeBackPointNumber2D;
+                }
             }
+            canvPicture.Children.Clear();
         }
 
         private void drawArrows()
@@ -931,6 +946,7 @@ namespace CyneVel
                 images[pictureNumber].points2DList[counter].RecognizedNumber = pointObject[counter].pointNumber2D;
                 newRecognized[counter] = pointObject[counter].pointNumber2D;
             }
+            OnNeedToSaveEvent(true);
         }
 
         private void mouseDouble(object sender, MouseButtonEventArgs e)
@@ -1516,9 +1532,9 @@ namespace CyneVel
                         {
                             colorIndex = 0;
                         }
-                        brush.Color = Color.FromRgb((byte)(255 * Options.arrowPalette[colorIndex, 0]),
-                                                        (byte)(255 * Options.arrowPalette[colorIndex, 1]),
-                                                        (byte)(255 * Options.arrowPalette[colorIndex, 2]));
+                        brush.Color = Color.FromRgb((byte)(255 * CoreObjects.Options.arrowPalette[colorIndex, 0]),
+                                                        (byte)(255 * CoreObjects.Options.arrowPalette[colorIndex, 1]),
+                                                        (byte)(255 * CoreObjects.Options.arrowPalette[colorIndex, 2]));
 
                         arrow.arrowShaft.Stroke = brush;
                         arrow.arrowLeftHead.Stroke = brush;
@@ -1830,7 +1846,7 @@ namespace CyneVel
             var targetBox = defoBoxes.First(x => x.pointNr == pointNr);
             if(targetBox != null)
             {
-                targetBox.state = deformationBox.boxState.exlusive;
+                targetBox.state = deformationBox.boxState.max;
                 targetBox.setBoxPos(X, Y);
             }
         }
@@ -2025,6 +2041,15 @@ namespace CyneVel
                 }
             }
             images.ComputeManualPoints();
+            OnNeedToSaveEvent(true);
+        }
+
+        /// <summary>
+        /// A manual-point marker has been dragged; the images list has already recomputed its 3D
+        /// points.
+        /// </summary>
+        private void manualPointDragCompleted(object sender, System.Windows.Controls.Primitives.DragCompletedEventArgs e)
+        {
             OnNeedToSaveEvent(true);
         }
 
