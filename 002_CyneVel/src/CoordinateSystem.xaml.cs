@@ -11,7 +11,6 @@ using System.Windows.Media.Media3D;
 using CoreObjects;
 using SharedDataStructures;
 using System.Windows.Shapes;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using CyneVel.Properties;
 using Form = System.Windows.Forms.Form;
 
@@ -28,8 +27,7 @@ namespace CyneVel
         /// <summary>
         /// Builds the tool for the given bundle. If no plug-in class is registered for
         /// ICoordinateTransformation, construction stops early: no transformation object is
-        /// created, the file option keeps its XAML visibility, and DataContext and the grid source
-        /// are never set.
+        /// created and the file option keeps its XAML visibility; the 3-2-1 inputs work anyway.
         /// </summary>
         public CoordSystem(BundleView _bundle)
         {
@@ -39,7 +37,12 @@ namespace CyneVel
             // 3-2-1 grids are already shown even when the constructor returns early.
             Selection.SelectedIndex = 0;
 
-            Type switchableType = Options.getPlugInClasstype("ICoordinateTransformation");
+            // The 3-2-1 inputs, the path text and the control-point list bind to this object, so
+            // Run and loading a file work on it without further code.
+            this.DataContext = bundle.CoordinateSystemData;
+            dg.ItemsSource = this.bundle.CoordinateSystemData.CoordinateTransformations;
+
+            Type switchableType = CoreObjects.Options.getPlugInClasstype("ICoordinateTransformation");
             if (switchableType == null)
                 return;
 
@@ -52,11 +55,6 @@ namespace CyneVel
                 ExtendedCoordinate.Visibility = Visibility.Collapsed;
 
             this.CoordsData.Visibility = Visibility.Collapsed;
-
-            // The path text and the control-point list bind to this object, so loading a file
-            // updates them without further code.
-            this.DataContext = bundle.CoordinateSystemData;
-            dg.ItemsSource = this.bundle.CoordinateSystemData.CoordinateTransformations;
         }
 
         private void UpdateFileInfo()

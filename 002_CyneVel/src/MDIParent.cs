@@ -236,5 +236,8 @@ namespace CyneVel
         }
 
         #endregion
+
+        public geometryTable GeometryWindow;
+        public void refreshImageMenuItems() { }
     }
 }

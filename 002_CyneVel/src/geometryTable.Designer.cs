@@ -49,7 +49,7 @@ namespace CyneVel
             InitializeComponent();
 
 
-            if (Options.getPlugInClasstype("IExportClass") == null)
+            if (CoreObjects.Options.getPlugInClasstype("IExportClass") == null)
             {
                 saveSTL.Visible = false;
                 saveSTL.Enabled = false;
@@ -282,8 +282,8 @@ namespace CyneVel
             List<int> newPointNumbers = points3D.SelectedPointNumbers;
             for (int i = 0; i < newPointNumbers.Count; i++)
             {
-                if (newPointNumbers[i] < Options.geometryEndingPointNumber &&
-                    newPointNumbers[i] >= (index + Options.geometryStartingPointNumber))
+                if (newPointNumbers[i] < CoreObjects.Options.geometryEndingPointNumber &&
+                    newPointNumbers[i] >= (index + CoreObjects.Options.geometryStartingPointNumber))
                 {
                     MessageBox.Show(
                         this,
@@ -378,7 +378,7 @@ namespace CyneVel
                 int index = geometryDataGridView.Rows.GetFirstRow(DataGridViewElementStates.Selected);
                 while (index != -1)
                 {
-                    points3D.Select(index + Options.geometryStartingPointNumber);
+                    points3D.Select(index + CoreObjects.Options.geometryStartingPointNumber);
                     geometryDataGridView.Rows[index].Selected = false;
                     index = geometryDataGridView.Rows.GetFirstRow(DataGridViewElementStates.Selected);
                 }
@@ -414,7 +414,7 @@ namespace CyneVel
 
         internal void saveGeometries_Click(object sender, EventArgs e)
         {
-            Type exportType = Options.getPlugInClasstype("IExportClass");
+            Type exportType = CoreObjects.Options.getPlugInClasstype("IExportClass");
             if (exportType == null)
             {
                 return;
@@ -446,7 +446,7 @@ namespace CyneVel
             {
                 return;
             }
-            index -= Options.geometryStartingPointNumber;
+            index -= CoreObjects.Options.geometryStartingPointNumber;
             if (index < 0 || index >= geometryDataGridView.RowCount)
             {
                 return;

@@ -103,9 +103,9 @@ namespace CyneVel
             // were not applied are discarded.
             scales.Clear();
 
-            foreach (Scale scale in CoreObjects.BundleViewData.Scales)
+            foreach (Scale scale in BundleViewData.Scales)
             {
-                scales.Add(new CoreObjects.Scale(scale.Point1, scale.Point2, scale.ScaleValue, scale.IsCheck, CoreObjects.BundleViewData.points3D));
+                scales.Add(new CoreObjects.Scale(scale.Point1, scale.Point2, scale.ScaleValue, scale.IsCheck, BundleViewData.points3D));
             }
         }
         public void UpdateContent(object sende, EventArgs e)
@@ -190,7 +190,7 @@ namespace CyneVel
 
                 //Stores all point numbers for input checking
             List<int> pointNumbers = new List<int>();
-            foreach (Points3D point in CoreObjects.BundleViewData.points3D)
+            foreach (Points3D point in BundleViewData.points3D)
             {
                 pointNumbers.Add(point.Number);
             }
@@ -245,7 +245,7 @@ namespace CyneVel
 
                 //user wants to define scales to adapters or geometries; such scales would result in wrong adapter/geometry xyz-values after SA. ouch.
                 for (int j=0; j<2; j++)
-                if (scaleInput[i,j] >= Options.adapterStartingPointNumber && scaleInput[i,j] < Options.geometryEndingPointNumber) 
+                if (scaleInput[i,j] >= CoreObjects.Options.adapterStartingPointNumber && scaleInput[i,j] < CoreObjects.Options.geometryEndingPointNumber) 
                 {
                     MessageBox.Show(CyneVel.Properties.scaleWindowResources.noAdaptersOrGeometriesAsScalePoints, CyneVel.Properties.scaleWindowResources.Fehler, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
@@ -313,16 +313,16 @@ namespace CyneVel
         public void addSelected_Click(object sender, EventArgs e)
         {
             
-            if (CoreObjects.BundleViewData.points3D.CountSelected == 2)
+            if (BundleViewData.points3D.CountSelected == 2)
             {
-                int p1Index = CoreObjects.BundleViewData.points3D.GetPointIndex(CoreObjects.BundleViewData.points3D.ReturnFirstSelected(0));
-                int p2Index = CoreObjects.BundleViewData.points3D.GetPointIndex(CoreObjects.BundleViewData.points3D.ReturnFirstSelected(1));
+                int p1Index = BundleViewData.points3D.GetPointIndex(BundleViewData.points3D.ReturnFirstSelected(0));
+                int p2Index = BundleViewData.points3D.GetPointIndex(BundleViewData.points3D.ReturnFirstSelected(1));
 
-                Points3D point1 = CoreObjects.BundleViewData.points3D[p1Index];
-                Points3D point2 = CoreObjects.BundleViewData.points3D[p2Index];
+                Points3D point1 = BundleViewData.points3D[p1Index];
+                Points3D point2 = BundleViewData.points3D[p2Index];
 
-                if ((point1.Number >= Options.adapterStartingPointNumber && point1.Number < Options.geometryEndingPointNumber) ||
-                    (point2.Number >= Options.adapterStartingPointNumber && point2.Number < Options.geometryEndingPointNumber))
+                if ((point1.Number >= CoreObjects.Options.adapterStartingPointNumber && point1.Number < CoreObjects.Options.geometryEndingPointNumber) ||
+                    (point2.Number >= CoreObjects.Options.adapterStartingPointNumber && point2.Number < CoreObjects.Options.geometryEndingPointNumber))
                 {
                     MessageBox.Show(CyneVel.Properties.scaleWindowResources.noAdaptersOrGeometriesAsScalePoints, CyneVel.Properties.scaleWindowResources.Fehler, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
@@ -336,13 +336,13 @@ namespace CyneVel
 
                 // New pairs start as target scales (IsCheck false) and reach global data only when
                 // the user presses OK.
-                scales.Add(new CoreObjects.Scale(CoreObjects.BundleViewData.points3D.ReturnFirstSelected(0),
-                                                                    CoreObjects.BundleViewData.points3D.ReturnFirstSelected(1),
-                                                                    calculatedScale, false, CoreObjects.BundleViewData.points3D));
+                scales.Add(new CoreObjects.Scale(BundleViewData.points3D.ReturnFirstSelected(0),
+                                                                    BundleViewData.points3D.ReturnFirstSelected(1),
+                                                                    calculatedScale, false, BundleViewData.points3D));
 
 
                 // Clearing the selection means the next add needs a newly selected pair.
-                CoreObjects.BundleViewData.points3D.ClearSelection();
+                BundleViewData.points3D.ClearSelection();
                 OnDrawScales();
 
             }
