@@ -147,6 +147,7 @@ namespace CoreObjects
 
             numberText = new TextBlock();
             numberText.IsMouseDirectlyOverChanged += new DependencyPropertyChangedEventHandler(numberText_IsMouseDirectlyOverChanged);
+            numberText.MouseLeftButtonDown += new MouseButtonEventHandler(openChangeNumber);
             numberText.Text = returnLabel();
             if (pointNumber3D > 0) numberText.Foreground = Brushes.Turquoise; else numberText.Foreground = Brushes.LightGray;
             numberText.RenderTransform = new TranslateTransform(row, column);
@@ -214,6 +215,22 @@ namespace CoreObjects
                     ellipse.Stroke = Brushes.Transparent;
                 }
             }
+        }
+
+        /// <summary>
+        /// A double click on the label opens a box to edit the recognised 2D number.
+        /// </summary>
+        private void openChangeNumber(object sender, MouseButtonEventArgs e)
+        {
+            if (e.ClickCount != 2) return;
+            e.Handled = true;
+            changeNumber = new TextBox { Text = pointNumber2D.ToString(), MinWidth = 40, RenderTransform = numberText.RenderTransform };
+            changeNumber.KeyDown += new KeyEventHandler(changeNumber_KeyDown);
+            changeNumber.LostKeyboardFocus += new KeyboardFocusChangedEventHandler(changeNumber_LostFocus);
+            numberText.Visibility = Visibility.Collapsed;
+            canv.Children.Add(changeNumber);
+            changeNumber.Focus();
+            changeNumber.SelectAll();
         }
 
         private void changeNumber_KeyDown(object sender, KeyEventArgs e)

@@ -88,6 +88,7 @@ namespace CoreObjects {
                 if (foundPoints.Count > 0) {
                     Point3DPair newPair = new Point3DPair(p3d.Number, p3d.Point, foundPoints[0].Number, Conversion.Point(foundPoints[0]));
                     TablePairs.Add(newPair);
+                    AllPairs.Add(newPair);
                 }
             }
             // Refreshes the base coordinates of every table pair, including loaded pairs that
@@ -171,6 +172,7 @@ namespace CoreObjects {
                     var refinedPoint = bundleToBeCompared.RefinedBasicBundle.Points3DSerializable.First(p => p.Number == ads.PointsUsed[i]);
                     var newPair = new Point3DPair(tempSelectedPoints[i].Number, tempSelectedPoints[i].Point, refinedPoint.Number, Conversion.Point(refinedPoint));
                     TablePairs.Add(newPair);
+                    AllPairs.Add(newPair);
                 }
                 return true;
             } else return false;

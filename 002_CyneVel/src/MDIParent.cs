@@ -105,6 +105,13 @@ namespace CyneVel
             BundleViewData.geometryList.InvalidateDeformation += threeDControl.TurnOffCompareControls;
             BundleViewData.MeshLayers.NeedToSaveChanged += needToSave => BundleViewData.NeedToSave |= needToSave;
             threeDControl.Display2DEvent += index => Open2D(BundleViewData.images, index, false);
+            // The 2D views show images by their number: when the images are replaced, they close.
+            BundleViewData.images.CollectionChanged += (s, e) =>
+            {
+                if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset)
+                    foreach (TwoDSituation situation in MdiChildren.OfType<TwoDSituation>())
+                        situation.Close();
+            };
 
             pointDataControl pointTable = new pointDataControl { DataContext = BundleViewData.points3D };
             BundleViewData.points3D.PropertyChanged += pointTable.pointPropertyChanged;
