@@ -164,6 +164,10 @@ namespace CyneVel
 
         private void closeDistanceTable(object sender, FormClosingEventArgs e)
         {
+            // Only the user's close hides the table; cancelling the main window's close of its
+            // MDI children would keep the program from ending.
+            if (e.CloseReason != CloseReason.UserClosing)
+                return;
             e.Cancel = true;
             this.Hide();
         }
