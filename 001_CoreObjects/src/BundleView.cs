@@ -286,6 +286,7 @@ namespace CoreObjects
         public void AddComparison(DeformationData defo)
         {
             DeformationData.Compare(points3D, (int)defo.CloudMatching, defo.SearchRadius, false, defo);
+            points3D.UpdateAllArrows();
             deformationList.Add(defo);
             if (defo.UpToDate)
                 deformationList.OnShowDeformationControls();
