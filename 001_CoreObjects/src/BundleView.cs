@@ -325,10 +325,16 @@ namespace CoreObjects
             OnInvalidateDeformation(this, EventArgs.Empty);
             Scales.Clear();
             points3D.Clear();
-            getImages(b.ImageSerializable, b.CameraSerializable);
+            // The images keep their drawn cameras and manual points; their poses move in place.
+            for (int i = 0; i < images.Count && i < b.ImageSerializable.Count; i++)
+            {
+                images[i].homogenousMatrix = b.ImageSerializable[i].HomogenousMatrix;
+                images[i].CameraTransform();
+            }
             getPoints(b.Points3DSerializable);
             foreach (Scale s in scales)
                 Scales.Add(new Scale(s.Point1, s.Point2, s.ScaleValue, s.IsCheck, points3D));
+            points3D.OnRepositionAllLabels();
             string message = geometryList.UpdateAllGeometries();
             SetStatus(b);
             NeedToSave = true;
@@ -336,7 +342,7 @@ namespace CoreObjects
         }
 
         /// <summary>
-        /// Transforms points, geometries, camera poses and scale bars.
+        /// Transforms points, geometries, camera poses and scale bars, and repositions the labels.
         /// </summary>
         public void Update(Matrix3D m)
         {
@@ -348,6 +354,7 @@ namespace CoreObjects
                 im.CameraTransform();
             }
             Scales.UpdatePosition();
+            points3D.OnRepositionAllLabels();
             NeedToSave = true;
         }
 

@@ -104,7 +104,7 @@ namespace CoreObjects
         public bool IsHidden
         {
             get { return isHidden; }
-            set
+            private set
             {
                 isHidden = value;
                 OnPropertyChanged("IsHidden");
@@ -218,11 +218,13 @@ namespace CoreObjects
         }
 
         /// <summary>
-        /// Draws the geometry again from its stored inputs, e.g. after a transformation.
+        /// Draws the geometry again from its stored inputs, e.g. after a transformation; a hidden
+        /// geometry stays hidden.
         /// </summary>
         public void Paint2()
         {
             if (valid) Paint(InputPoints());
+            if (IsHidden && ThreeD != null && graphicsHandle != null) ThreeD.Children.Remove(graphicsHandle);
         }
 
         public int ReturnPointNumber()

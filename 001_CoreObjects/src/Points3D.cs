@@ -57,8 +57,9 @@ namespace CoreObjects
         public bool isWhite;
 
         /// <summary>
-        /// Starts as a new Matrix3D. Update and Rotate keep only its offsets in step with
-        /// HomogenousMatrix, so the ball's sigma transform gets the position without the rotation.
+        /// Starts as a new Matrix3D with the offsets of HomogenousMatrix. Update, Rotate and
+        /// UpdateGeometryPoint3D keep only its offsets in step with HomogenousMatrix, so the
+        /// ball's sigma transform gets the position without the rotation.
         /// </summary>
         public Matrix3D HomogenousIdentyMatrix;
         public string Label { get; set; }
@@ -461,6 +462,7 @@ namespace CoreObjects
             deformationVector3D = pt.Deformation;
             HomogenousIdentyMatrix = new Matrix3D();
             HomogenousMatrix = pt.HomogenousMatrix;
+            HomogenousIdentyMatrix.Translate(new Vector3D(HomogenousMatrix.OffsetX, HomogenousMatrix.OffsetY, HomogenousMatrix.OffsetZ));
             UsedInImages = new List<int>();
             this.IsGUI = _isGUI;
             if (IsGUI) createBall();
@@ -502,6 +504,7 @@ namespace CoreObjects
             pt.HomogenousMatrix = this.HomogenousMatrix;
             pt.Normal = this.Normal;
             pt.Number = this.Number;
+            pt.Label = this.type;
             pt.Deformation = this.DeformationVector3D;
             return pt;
         }
@@ -516,6 +519,9 @@ namespace CoreObjects
             this.HomogenousMatrix.OffsetX = p3D.X;
             this.HomogenousMatrix.OffsetY = p3D.Y;
             this.HomogenousMatrix.OffsetZ = p3D.Z;
+            HomogenousIdentyMatrix.OffsetX = p3D.X;
+            HomogenousIdentyMatrix.OffsetY = p3D.Y;
+            HomogenousIdentyMatrix.OffsetZ = p3D.Z;
             this.Normal = v3D;
             if (ball != null)
             {

@@ -165,7 +165,7 @@ namespace CoreObjects
         //For updating all labels in main class 
         public event RepositionAllLabelsHandler RepositionAllLabelsEvent;
 
-        protected void OnRepositionAllLabels()
+        public void OnRepositionAllLabels()
         {
 
             // If anybody's registered, notify them

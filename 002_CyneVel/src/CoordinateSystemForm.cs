@@ -20,6 +20,7 @@ namespace CyneVel
             // This must come after InitializeComponent, because elementHost1 is created there.
             this.coordSystem1 = new CoordSystem(BundleViewData);
             this.elementHost1.Child = this.coordSystem1;
+            this.coordSystem1.ESC.Click += (s, e) => Close();
         }
 
         /// <summary>

@@ -502,7 +502,8 @@ namespace CyneVel
             if (message == "")
             {
                 message = add(selected);
-                BundleViewData.NeedToSave = true;
+                if (message == "")
+                    BundleViewData.NeedToSave = true;
             }
             if (message != "")
                 MessageBox.Show(this, message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -521,9 +522,13 @@ namespace CyneVel
 
         private void FlangeDialog_Click(object sender, EventArgs e)
         {
-            // The dialog hides itself on OK, so the one instance keeps its slider values.
+            // The dialog hides itself on OK, so the one instance keeps its slider values; closed
+            // with the window's X, it is forgotten and the next click makes a new one.
             if (flangeDialog == null)
+            {
                 flangeDialog = new FlangeDialog();
+                flangeDialog.Closed += (s, a) => flangeDialog = null;
+            }
             flangeDialog.Show();
             flangeDialog.Activate();
         }

@@ -23,6 +23,7 @@ namespace CyneVel
         private readonly Transform3DGroup transform = new Transform3DGroup();
         private FrameworkElement events;
         private Point lastPosition;
+        private bool drag;
 
         public Mouse3DNavigation()
         {
@@ -39,7 +40,8 @@ namespace CyneVel
 
         /// <summary>
         /// The element whose mouse events drive the navigation. The 3D view marks right button
-        /// events as handled, so handled events are taken too.
+        /// events as handled, so handled events are taken too; a drag that a control of the view
+        /// handled itself (a slider, a deformation box) does not move the camera.
         /// </summary>
         public FrameworkElement Events
         {
@@ -56,6 +58,7 @@ namespace CyneVel
         private void OnMouseDown(object sender, MouseButtonEventArgs e)
         {
             lastPosition = e.GetPosition(events);
+            drag = !e.Handled || e.ChangedButton == MouseButton.Right;
         }
 
         private void OnMouseMove(object sender, MouseEventArgs e)
@@ -63,6 +66,8 @@ namespace CyneVel
             Point position = e.GetPosition(events);
             Vector delta = position - lastPosition;
             lastPosition = position;
+            if (!drag)
+                return;
             bool selecting = Keyboard.Modifiers.HasFlag(ModifierKeys.Shift) && Keyboard.Modifiers.HasFlag(ModifierKeys.Control);
             if (e.LeftButton == MouseButtonState.Pressed && !selecting)
                 Orbit(delta);
@@ -92,13 +97,14 @@ namespace CyneVel
         }
 
         /// <summary>
-        /// Moves the camera in its image plane, so that the scene follows the mouse.
+        /// Moves the camera in its image plane, so that the scene follows the mouse. The field of
+        /// view is horizontal, so it spans the width.
         /// </summary>
         private void Pan(Vector delta)
         {
-            double height = Math.Max(events.ActualHeight, 1);
+            double width = Math.Max(events.ActualWidth, 1);
             double distance = ((Vector3D)camera.Position).Length * _scale.ScaleX;
-            double perPixel = 2 * distance * Math.Tan(camera.FieldOfView * Math.PI / 360) / height;
+            double perPixel = 2 * distance * Math.Tan(camera.FieldOfView * Math.PI / 360) / width;
             Vector3D local = new Vector3D(delta.X * perPixel, delta.Y * perPixel, 0);
             Vector3D world = new RotateTransform3D(_rotation).Transform(local);
             _translate.OffsetX += world.X;

@@ -408,6 +408,14 @@ namespace CyneVel
             }
         }
 
+        /// <summary>
+        /// Pressed shows the points in colour, released greys the unselected ones.
+        /// </summary>
+        private void colored_Click(object sender, RoutedEventArgs e)
+        {
+            ptsList.ShowOnlyGrey = !colored.IsChecked.Value;
+        }
+
         public void Reposition()
         {
             // The directional light follows the camera's third transform row, so the lit side

@@ -100,6 +100,7 @@ namespace CyneVel
             cams.Add(new CameraSerialize());
             // One default camera is passed together with the rebuilt images.
             this.bundle.getImages(ims,cams);
+            this.bundle.NeedToSave = true;
             // The grid is rebuilt from the bundle, so it shows what the bundle actually kept after
             // the update.
             CameraPositions.Clear();

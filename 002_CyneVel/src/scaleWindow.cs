@@ -152,7 +152,10 @@ namespace CyneVel
                     }
                     // The global entry is found by its point pair, so it has to go before the
                     // local row that holds that pair.
+                    int globalCount = BundleViewData.Scales.Count;
                     BundleViewData.Scales.Remove(scales[mostRecentlySelectedRow].Point1, scales[mostRecentlySelectedRow].Point2);
+                    if (BundleViewData.Scales.Count < globalCount)
+                        BundleViewData.NeedToSave = true;
                     scales.RemoveAt(mostRecentlySelectedRow);
                 
                     selectedRowCount = scaleGridView.Rows.GetRowCount(DataGridViewElementStates.Selected);
