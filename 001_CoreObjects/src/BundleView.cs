@@ -281,10 +281,12 @@ namespace CoreObjects
         }
 
         /// <summary>
-        /// Computes the deformation of a comparison and adds it to the project.
+        /// Computes the deformation of a comparison and adds it to the project; the deformation
+        /// shown before is dropped first.
         /// </summary>
         public void AddComparison(DeformationData defo)
         {
+            OnInvalidateDeformation(this, EventArgs.Empty);
             DeformationData.Compare(points3D, (int)defo.CloudMatching, defo.SearchRadius, false, defo);
             points3D.UpdateAllArrows();
             deformationList.Add(defo);

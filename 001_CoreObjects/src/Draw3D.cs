@@ -15,7 +15,9 @@ namespace CoreObjects
         {
             if (mesh == null || !mesh.valid()) return null;
             ModelSelectable3D _model = mesh.getModelVisual3DLabeled(type);
-            _model.Visible = true;
+            // A layer saved hidden is drawn hidden: without material, as its Visible toggle does.
+            _model.Visible = mesh.Visible;
+            if (!mesh.Visible) _model.Deselect();
             _model.type = type;
             modelVisual3D.Children.Add(_model);
             return _model;

@@ -54,9 +54,10 @@ namespace CoreObjects
         }
 
         /// <summary>
-        /// Computes the 3D points of the manual points moved in at least two images through the
-        /// IAdjustPoint plug-in and puts them into points3D under the master's number. Manual
-        /// points with fewer moved markers, and deleted ones, lose their 3D point. Nothing happens
+        /// Computes the 3D points of the manual points moved in at least two oriented images
+        /// through the IAdjustPoint plug-in and puts them into points3D under the master's number.
+        /// Manual points with fewer moved markers, whose rays did not meet, and deleted ones, lose
+        /// their 3D point. Nothing happens
         /// without an available plug-in.
         /// </summary>
         public void ComputeManualPoints()
@@ -82,7 +83,7 @@ namespace CoreObjects
                 for (int i = 0; i < Count; i++)
                 {
                     ManualPoint mp = this[i].ManualPointList.FirstOrDefault(x => x.Master == master && x.HasBeenMoved);
-                    if (mp == null)
+                    if (mp == null || !this[i].Oriented)
                         continue;
                     pt.observationIndexImage[i] = new Point2D { Row = mp.Row, Column = mp.Column };
                     moved++;
@@ -100,6 +101,8 @@ namespace CoreObjects
             foreach (PointThreeD pt in points)
             {
                 points3D.Remove(pt.Number);
+                if (!pt.Used)
+                    continue;
                 Points3DSerializable serializable = new Points3DSerializable { HomogenousMatrix = Matrix3D.Identity, Number = pt.Number };
                 serializable.HomogenousMatrix.OffsetX = pt.Pt.X;
                 serializable.HomogenousMatrix.OffsetY = pt.Pt.Y;

@@ -440,6 +440,9 @@ namespace CoreObjects
                 var brush1 = new ImageBrush(wbTexture);
                 brush1.ViewportUnits = BrushMappingMode.Absolute;
                 _model.Geometry = triangles;
+                _model.Material = new DiffuseMaterial(brush1);
+                if (doubleSided)
+                    _model.BackMaterial = new DiffuseMaterial(brush1);
             }
         }
 

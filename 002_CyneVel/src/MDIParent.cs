@@ -232,6 +232,10 @@ namespace CyneVel
                 return;
             TwoDSituation situation = new TwoDSituation(this, images, BundleViewData.points3D, index, compare);
             situation.TwoDControl.NeedToSaveEvent += needToSave => BundleViewData.NeedToSave |= needToSave;
+            // Manual points added or deleted in one 2D view are redrawn in the others.
+            RedrawEventHandler redraw = situation.TwoDControl.redrawWithoutPicture;
+            images.ManualPointsList.RedrawEvent += redraw;
+            situation.FormClosed += (s, e) => images.ManualPointsList.RedrawEvent -= redraw;
             situation.Show();
         }
 
@@ -330,8 +334,6 @@ namespace CyneVel
                     return;
                 Settings.Default.lastStartPoints = dialog.FileName;
                 Settings.Default.Save();
-                if (bundle != null)
-                    bundle.LoadStartingPoints(dialog.FileName);
             };
             control.ProcessEvent += (assistant, waitForImages) => Process(control, waitForImages);
             control.OkEvent += assistant =>
@@ -369,6 +371,8 @@ namespace CyneVel
                 return;
             string folder = Path.GetDirectoryName(newProjectPath);
             BackgroundWorker worker = new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
+            // The start points the window shows, chosen now or in an earlier session.
+            bundle.LoadStartingPoints(Settings.Default.lastStartPoints);
             bundle.WaitForImages = waitForImages;
             bundle.FilePath = folder;
             bundle.backgroundWorker = worker;
