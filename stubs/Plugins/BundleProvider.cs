@@ -1,6 +1,7 @@
 // Stands in for the outside bundle adjustment plug-in (IBundleProvider). Target recognition and
-// bundle adjustment are not rebuilt: it lists a folder's images as unoriented images, reads start
-// points and rescales a given bundle to its scale bars.
+// bundle adjustment are not rebuilt: it lists at most IsAvailableMaxImages (0, so none) of a
+// folder's images as unoriented images, reads start points and rescales a given bundle to its scale
+// bars.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -8,20 +9,18 @@ using System.IO;
 using System.Linq;
 using System.Windows.Media.Imaging;
 using System.Windows.Media.Media3D;
-using System.Xml.Serialization;
 using SharedDataStructures;
 
 namespace Plugins
 {
     /// <summary>
-    /// Plain bundle provider. It keeps one bundle: the one built by AddImages, given to Load or
-    /// returned by Readjust.
+    /// Plain bundle provider. It keeps one bundle: the one built by AddImages, given to
+    /// Load(BasicBundleSerialize) or returned by Readjust.
     /// </summary>
     public class BundleProvider : IBundleProvider
     {
         private static readonly string[] imageExtensions = { ".jpg", ".jpeg", ".png", ".bmp", ".tif", ".tiff" };
         private BasicBundleSerialize bundle;
-        private string internalParameters = "";
         private volatile bool cancel;
         private volatile int progress;
         private volatile string progressString = "";
@@ -65,9 +64,13 @@ namespace Plugins
         public string ProgressString => progressString;
 
         /// <summary>
-        /// Raised by Readjust with the new bundle.
+        /// Not raised and keeps no handler; Readjust returns its bundle.
         /// </summary>
-        public event ChangedBundleEventHandler ChangedBundle;
+        public event ChangedBundleEventHandler ChangedBundle
+        {
+            add { }
+            remove { }
+        }
 
         public BackgroundWorker backgroundWorker { get; set; }
         public string FilePath { get; set; }
@@ -97,17 +100,17 @@ namespace Plugins
         }
 
         /// <summary>
-        /// Lists the folder's image files (sorted by name) as unoriented images with their size
-        /// read from the file header, one camera per image size (principal point in the middle,
-        /// principal distance unknown: 0). The result, without points and not converged, becomes
-        /// the kept bundle.
+        /// Lists at most IsAvailableMaxImages of the folder's image files (sorted by name) as
+        /// unoriented images with their size read from the file header, one camera per image size
+        /// (principal point in the middle, principal distance unknown: 0). The result, without
+        /// points and not converged, becomes the kept bundle.
         /// </summary>
         public BasicBundleSerialize AddImages(string _filePath)
         {
             cancel = false;
             bundle = new BasicBundleSerialize { EODList = new List<NumberedPoint3D>(EodList), Convergence = false };
             List<string> files = Directory.Exists(_filePath)
-                ? Directory.GetFiles(_filePath).Where(f => imageExtensions.Contains(Path.GetExtension(f).ToLowerInvariant())).OrderBy(f => Path.GetFileName(f), StringComparer.OrdinalIgnoreCase).ToList()
+                ? Directory.GetFiles(_filePath).Where(f => imageExtensions.Contains(Path.GetExtension(f).ToLowerInvariant())).OrderBy(f => Path.GetFileName(f), StringComparer.OrdinalIgnoreCase).Take(IsAvailableMaxImages).ToList()
                 : new List<string>();
             for (int i = 0; i < files.Count && !cancel && !(backgroundWorker?.CancellationPending ?? false); i++)
             {
@@ -182,16 +185,13 @@ namespace Plugins
             foreach (ImageSerialize im in result.ImageSerializable) im.HomogenousMatrix = Scaled(im.HomogenousMatrix, f);
             result.ScaleSerializable = _scales.Select(s => s.DeepCopy()).ToList();
             bundle = result;
-            ChangedBundle?.Invoke(this, result);
             return result;
         }
 
-        /// <summary>
-        /// Readjust with the kept bundle's own scales.
-        /// </summary>
         public BasicBundleSerialize Readjust(out string error)
         {
-            return Readjust(bundle?.ScaleSerializable, null, out error);
+            error = null;
+            return null;
         }
 
         private static Matrix3D Scaled(Matrix3D m, double f)
@@ -204,7 +204,8 @@ namespace Plugins
 
         public bool ReprojectPoint(Matrix3D _imageMatrix3D, double[] _camera, Point3D _pt, out double row, out double col)
         {
-            return CameraModel.Project(_imageMatrix3D, _camera, _pt, out row, out col);
+            row = col = 0;
+            return false;
         }
 
         /// <summary>
@@ -215,95 +216,46 @@ namespace Plugins
             bundle = fl?.DeepCopy();
         }
 
-        /// <summary>
-        /// Reads the kept bundle from an XML file written by Save(path).
-        /// </summary>
         public void Load(string path)
         {
-            using (FileStream s = File.OpenRead(path))
-                bundle = (BasicBundleSerialize)new XmlSerializer(typeof(BasicBundleSerialize)).Deserialize(s);
         }
 
-        /// <summary>
-        /// Writes the kept bundle as XML.
-        /// </summary>
         public void Save(string path)
         {
-            using (FileStream s = File.Create(path))
-                new XmlSerializer(typeof(BasicBundleSerialize)).Serialize(s, bundle ?? new BasicBundleSerialize());
         }
 
         public BasicBundleSerialize Save()
         {
-            return bundle;
+            return null;
         }
 
-        /// <summary>
-        /// Adds the image (and its camera) to the kept bundle.
-        /// </summary>
         public BasicBundleSerialize AddImageSerialize(ImageSerialize im)
         {
-            bundle = bundle ?? new BasicBundleSerialize();
-            bundle.ImageSerializable.Add(im);
-            if (im.CameraID != null && !bundle.CameraSerializable.Contains(im.CameraID)) bundle.CameraSerializable.Add(im.CameraID);
-            return bundle;
+            return null;
         }
 
-        /// <summary>
-        /// Moves the kept images' file names into the folder path.
-        /// </summary>
         public void ChangeImagePath(string path)
         {
-            foreach (ImageSerialize im in bundle?.ImageSerializable ?? new List<ImageSerialize>())
-                im.PictureName = Path.Combine(path, Path.GetFileName(im.PictureName));
         }
 
-        /// <summary>
-        /// Merges the kept points of equal number into one at their mean position.
-        /// </summary>
         public void Merge()
         {
-            if (bundle == null) return;
-            bundle.Points3DSerializable = bundle.Points3DSerializable.GroupBy(p => p.Number).Select(g =>
-            {
-                Points3DSerializable p = g.First().DeepCopy();
-                p.HomogenousMatrix.OffsetX = g.Average(q => q.HomogenousMatrix.OffsetX);
-                p.HomogenousMatrix.OffsetY = g.Average(q => q.HomogenousMatrix.OffsetY);
-                p.HomogenousMatrix.OffsetZ = g.Average(q => q.HomogenousMatrix.OffsetZ);
-                return p;
-            }).ToList();
         }
 
         public void Clear()
         {
-            bundle = null;
-            EodList = new List<NumberedPoint3D>();
-            EODPath = null;
-            progress = 0;
-            progressString = "";
         }
 
-        /// <summary>
-        /// Drops the kept points; the images stay.
-        /// </summary>
         public void Clear3DData()
         {
-            if (bundle == null) return;
-            bundle.Points3DSerializable.Clear();
-            bundle.Convergence = false;
         }
 
         public void SetInternalParameters(string parameters)
         {
-            internalParameters = parameters ?? "";
         }
 
-        /// <summary>
-        /// Writes the parameters last set into the file parameters.
-        /// </summary>
         public void GetInternalParameters(string parameters)
         {
-            File.WriteAllText(parameters, internalParameters);
         }
     }
 }
