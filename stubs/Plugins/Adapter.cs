@@ -16,12 +16,9 @@ namespace Plugins
 
         public List<IAdapterFace> Faces { get; set; } = new List<IAdapterFace>();
 
-        /// <summary>
-        /// The pairwise distances of face i.
-        /// </summary>
         public List<double> GetCharacteristicLengths(int i)
         {
-            return Faces[i].CharacteristicLengths();
+            return null;
         }
     }
 }

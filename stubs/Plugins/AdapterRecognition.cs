@@ -1,7 +1,6 @@
 // Stands in for the outside adapter recognition plug-in (IAdapterRecognition).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Windows.Media.Media3D;
 using SharedDataStructures;
@@ -9,7 +8,8 @@ using SharedDataStructures;
 namespace Plugins
 {
     /// <summary>
-    /// Finds the adapters' point patterns among the Points by their pairwise distances.
+    /// Finds the adapters' point patterns among the Points by their pairwise distances; finds none
+    /// while IsAvailableAdapter refuses.
     /// </summary>
     public class AdapterRecognition : IAdapterRecognition
     {
@@ -33,34 +33,21 @@ namespace Plugins
             Adapters.Add(a);
         }
 
-        /// <summary>
-        /// Adds one adapter per text file of the folder (or the single file path): the lines
-        /// "number x y z" are its points, one face holds all of them; Type is the file name.
-        /// </summary>
         public void LoadAdaptersFromDirectory(string path)
         {
-            foreach (string file in Directory.Exists(path) ? Directory.GetFiles(path) : new[] { path })
-            {
-                var adapter = new Adapter { Type = Path.GetFileNameWithoutExtension(file) };
-                foreach (string line in File.ReadLines(file))
-                    if (Numerics.TryParsePoint(line, out _, out Point3D p)) adapter.AllCoordinates.Add(p);
-                if (adapter.AllCoordinates.Count == 0) continue;
-                var face = new AdapterFace();
-                face.AddIndices(Enumerable.Range(1, adapter.AllCoordinates.Count).ToList());
-                adapter.Faces.Add(face);
-                Adapters.Add(adapter);
-            }
         }
 
         /// <summary>
         /// One entry per assignment of distinct Points to a face's pattern points whose pairwise
         /// distances all agree within ToleranceFactor; PointsUsed in pattern order, Error the RMS
         /// distance difference, Position the rigid transformation pattern → match (identity when
-        /// the pattern has fewer than three points off a line).
+        /// the pattern has fewer than three points off a line). Empty while IsAvailableAdapter is
+        /// false.
         /// </summary>
         public List<AdapterSerialize> Find()
         {
             var found = new List<AdapterSerialize>();
+            if (!IsAvailableAdapter) return found;
             foreach (IAdapter adapter in Adapters)
                 foreach (IAdapterFace face in adapter.Faces)
                 {
@@ -97,12 +84,9 @@ namespace Plugins
             }
         }
 
-        /// <summary>
-        /// Stair surfaces come in pairs: the found adapters that share their Type with another one.
-        /// </summary>
         public List<AdapterSerialize> FindStairsPairs(List<AdapterSerialize> foundAdapters)
         {
-            return foundAdapters.Where(a => foundAdapters.Count(b => b.Type == a.Type) > 1).ToList();
+            return null;
         }
     }
 }
