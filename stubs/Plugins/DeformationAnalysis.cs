@@ -14,9 +14,9 @@ namespace Plugins
     {
         /// <summary>
         /// fitMode is a DeformationMatchingTypes: rigid fit on all pairs, rigid or similarity fit on
-        /// the table pairs, or none (also when fewer than three usable pairs). With searchNew each
-        /// unpaired point gets the nearest unpaired fitted compared point within searchRadius. Each
-        /// pair's base point gets DeformationVector3D = fitted partner - base point.
+        /// the table pairs, or none (also when fewer than three usable pairs). Each pair's base
+        /// point gets DeformationVector3D = fitted partner - base point; no new pairs are searched
+        /// (searchNew and searchRadius are not used).
         /// </summary>
         public void ComputeDeformation(Points3DList points, int fitMode, double searchRadius, bool searchNew, DeformationData deformationData)
         {
@@ -33,22 +33,6 @@ namespace Plugins
                 Numerics.BestFit(fitPairs.Select(q => compared[q.TransformedPointNumber]).ToList(),
                     fitPairs.Select(q => points.GetByPointNumber(q.BasePointNumber).Point).ToList(), mode == DeformationMatchingTypes.BasePointsScaled, out fit);
             Dictionary<int, Point3D> fitted = compared.ToDictionary(c => c.Key, c => fit.Transform(c.Value));
-
-            if (searchNew)
-            {
-                var usedBase = new HashSet<int>(pairs.Select(q => q.BasePointNumber));
-                var usedCompared = new HashSet<int>(pairs.Select(q => q.TransformedPointNumber));
-                foreach (Points3D b in points.Where(b => !usedBase.Contains(b.Number)).ToList())
-                {
-                    var candidates = fitted.Where(c => !usedCompared.Contains(c.Key) && (c.Value - b.Point).Length <= searchRadius).ToList();
-                    if (candidates.Count == 0) continue;
-                    int nearest = candidates.OrderBy(c => (c.Value - b.Point).Length).First().Key;
-                    var pair = new Point3DPair(b.Number, b.Point, nearest, compared[nearest]);
-                    deformationData.AllPairs.Add(pair);
-                    pairs.Add(pair);
-                    usedCompared.Add(nearest);
-                }
-            }
 
             foreach (Point3DPair q in pairs)
             {

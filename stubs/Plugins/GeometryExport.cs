@@ -13,8 +13,9 @@ namespace Plugins
     {
         /// <summary>
         /// Writes "&lt;project name&gt;_geometries.csv" into the project file's folder: one line a
-        /// geometry (";" separated, invariant culture, header line), hidden ones only with
-        /// exportHidden, then with exportPoints the points (Number;X;Y;Z). Nothing without a file.
+        /// shown geometry (";" separated, invariant culture, header line). Hidden geometries and
+        /// the points are not written (exportHidden and exportPoints are not used). Nothing without
+        /// a file.
         /// </summary>
         public void exportGeometry(string file, GeometryList geometries, Points3DList points, bool exportPoints, bool exportHidden)
         {
@@ -23,14 +24,8 @@ namespace Plugins
             using (var w = new StreamWriter(path))
             {
                 w.WriteLine("Type;Name;Valid;X;Y;Z;NormalX;NormalY;NormalZ;Value;MaxDeviation;MeanDeviation;MinDeviation");
-                foreach (Geometry g in geometries.Where(g => exportHidden || !g.IsHidden))
+                foreach (Geometry g in geometries.Where(g => !g.IsHidden))
                     w.WriteLine(FormattableString.Invariant($"{g.Type};{g.Name};{g.Valid};{g.BasePoint.X};{g.BasePoint.Y};{g.BasePoint.Z};{g.Normal.X};{g.Normal.Y};{g.Normal.Z};{g.Value};{g.vMaxAbsolutDistance};{g.vMeanAbsolutDistance};{g.vMinAbsolutDistance}"));
-                if (exportPoints)
-                {
-                    w.WriteLine("Number;X;Y;Z");
-                    foreach (Points3D p in points)
-                        w.WriteLine(FormattableString.Invariant($"{p.Number};{p.X};{p.Y};{p.Z}"));
-                }
             }
         }
     }
