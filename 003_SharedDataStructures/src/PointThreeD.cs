@@ -64,32 +64,39 @@ namespace SharedDataStructures
             clonedPointThreeD.Error = this.Error;
             clonedPointThreeD.Number = this.Number;
 
-            if (clonedPointThreeD.observationIndexImage == null)
+            // A point made by the parameterless constructor has no observations, and neither
+            // does its copy.
+            if (this.observationIndexImage == null)
+                clonedPointThreeD.observationIndexImage = null;
+            else
             {
-                clonedPointThreeD.observationIndexImage = new Point2D[numberOfCameras];
-            }
-            // The target array is kept when its length matches the source; otherwise it is
-            // replaced, so both end up with one slot per camera.
-            if (clonedPointThreeD.observationIndexImage.Length != this.observationIndexImage.Length)
-            {
-                clonedPointThreeD.observationIndexImage = new Point2D[observationIndexImage.Count()]; // to ensure the same number of cameras
-            }
-            for (int i = 0; i < observationIndexImage.Count(); i++)
-            {
-                // A null source observation clears the target slot.
-                if (this.observationIndexImage[i] == null)
+                if (clonedPointThreeD.observationIndexImage == null)
                 {
-                    clonedPointThreeD.observationIndexImage[i] = null;
+                    clonedPointThreeD.observationIndexImage = new Point2D[numberOfCameras];
                 }
-                else
+                // The target array is kept when its length matches the source; otherwise it is
+                // replaced, so both end up with one slot per camera.
+                if (clonedPointThreeD.observationIndexImage.Length != this.observationIndexImage.Length)
                 {
-                    // Existing target Point2D objects are reused and overwritten in place; a new
-                    // one is made only for an empty slot.
-                    if (clonedPointThreeD.observationIndexImage[i] == null)
+                    clonedPointThreeD.observationIndexImage = new Point2D[observationIndexImage.Count()]; // to ensure the same number of cameras
+                }
+                for (int i = 0; i < observationIndexImage.Count(); i++)
+                {
+                    // A null source observation clears the target slot.
+                    if (this.observationIndexImage[i] == null)
                     {
-                        clonedPointThreeD.observationIndexImage[i] = new Point2D();
+                        clonedPointThreeD.observationIndexImage[i] = null;
                     }
-                    this.observationIndexImage[i].DeepCopyTo(clonedPointThreeD.observationIndexImage[i]);
+                    else
+                    {
+                        // Existing target Point2D objects are reused and overwritten in place; a new
+                        // one is made only for an empty slot.
+                        if (clonedPointThreeD.observationIndexImage[i] == null)
+                        {
+                            clonedPointThreeD.observationIndexImage[i] = new Point2D();
+                        }
+                        this.observationIndexImage[i].DeepCopyTo(clonedPointThreeD.observationIndexImage[i]);
+                    }
                 }
             }
 

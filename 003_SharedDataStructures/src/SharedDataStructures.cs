@@ -349,9 +349,6 @@ namespace SharedDataStructures
         /// </summary>
         public bool WhiteOnBlack;
 
-        /// <summary>
-        /// Overexposed is not copied, so it is always false on the copy.
-        /// </summary>
         public Points2DSerialize DeepCopy()
         {
             var p2D = new Points2DSerialize();
@@ -363,6 +360,7 @@ namespace SharedDataStructures
             p2D.Residuum = Residuum;
             p2D.UsedNumber = UsedNumber;
             p2D.RecognizedNumber = RecognizedNumber;
+            p2D.Overexposed = Overexposed;
             p2D.WhiteOnBlack = WhiteOnBlack;
 
             return p2D;
@@ -408,8 +406,6 @@ namespace SharedDataStructures
 
         public ImageSerialize DeepCopy()
         {
-            // ManualPointList is not copied and stays as the empty list from the field
-            // initializer.
             var Image = new ImageSerialize();
 
             Image.AcquisitionDateTime = this.AcquisitionDateTime;
@@ -432,6 +428,8 @@ namespace SharedDataStructures
                 var newPoint2D = point2D.DeepCopy();
                 Image.Points2DList.Add(newPoint2D);
             }
+            foreach (ManualPointSerialize manualPoint in this.ManualPointList)
+                Image.ManualPointList.Add(new ManualPointSerialize { Row = manualPoint.Row, Column = manualPoint.Column, Nr = manualPoint.Nr, HasBeenMoved = manualPoint.HasBeenMoved, backgroundColor = manualPoint.backgroundColor });
 
             return Image;
         }
@@ -848,7 +846,7 @@ namespace SharedDataStructures
         /// <summary>
         /// Plane shift along the normal direction.
         /// </summary>
-        ShiftNormal = 12,
+        ShiftNormal,
         /// <summary>
         /// Point shift along the normal direction to a plane.
         /// </summary>
