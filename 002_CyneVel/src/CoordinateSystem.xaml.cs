@@ -299,15 +299,14 @@ namespace CyneVel
 
                     while ((line = reader.ReadLine()) != null)
                     {
+                        linecounter++;
                         Point3D tmpPoint = new Point3D();
                         // With RemoveEmptyEntries, ";;" does not create an empty field, so an
                         // empty column moves later values one place left.
                         split = line.Split(delim, StringSplitOptions.RemoveEmptyEntries);
                         if (split.Length < 4)
                         {
-                            // linecounter grows only after a valid line, so the number in these
-                            // messages counts the accepted lines so far, not the line's position
-                            // in the file.
+                            // The number in these messages is the line's position in the file.
                             ErrorMSG += "Line " + linecounter + " invalid. Ignored." + Environment.NewLine;
                             continue;
                         }
@@ -343,10 +342,10 @@ namespace CyneVel
                         pcm.Point = tmpPoint;
                         pcm.Label = split[0];
                         this.bundle.CoordinateSystemData.MatchingPoints.Add(pcm);
-
-                        linecounter++;
                     } // while
                 }
+                if (ErrorMSG != "")
+                    MessageBox.Show(ErrorMSG, "", MessageBoxButton.OK, MessageBoxImage.Warning);
 
                 this.bundle.CoordinateSystemData.MatchingPointsPath = dialog.FileName;
             }
@@ -396,7 +395,7 @@ namespace CyneVel
 
             bundle.deformationList.OnShowDeformationControls();
 
-            // The deviation report is built here but not shown or returned in this method.
+            // The deviation report is shown once the transformation is applied.
             var sMatchingError = CyneVel.Properties.coordinateSystemResources.DeviationsCoord
                 + Environment.NewLine;
             foreach (Point3DPair pair in pairList)
@@ -406,6 +405,7 @@ namespace CyneVel
                 sMatchingError += point.Label + "  " + dist.ToString("F3") + Environment.NewLine;
             }
             sMatchingError += CyneVel.Properties.coordinateSystemResources.TotalError + predictionError;
+            MessageBox.Show(sMatchingError, "", MessageBoxButton.OK, MessageBoxImage.Information);
         }
 
         private void Apply(object sender, RoutedEventArgs e)

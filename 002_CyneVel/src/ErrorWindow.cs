@@ -244,12 +244,11 @@ namespace CyneVel
         /// </summary>
         private void SendPerMail()
         {
-            // For the fallback mailto path, report files are listed from the desktop, not from
-            // _ErrorLogPath.
-            DirectoryInfo dir = new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
+            // For the fallback mailto path, report files are listed from _ErrorLogPath.
+            DirectoryInfo dir = new DirectoryInfo(_ErrorLogPath);
 
-            //Get Mail Program
-            string _MailProgram = Registry.CurrentUser.OpenSubKey("Software\\Clients\\Mail").GetValue("").ToString();
+            //Get Mail Program; with none registered, the mailto link below is used.
+            string _MailProgram = Registry.CurrentUser.OpenSubKey("Software\\Clients\\Mail")?.GetValue("")?.ToString();
 
             //Send Mail
             string args = "";
@@ -307,13 +306,11 @@ namespace CyneVel
                 // cutting after the ".exe" leaves only the executable path.
                 string program = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Clients\\Mail\\" + _MailProgram + "\\Protocols\\mailto\\shell\\open\\command").GetValue("").ToString().Replace("\"", "");
                 //sometimes file-ending is not .exe ?!
-                int endOfFile = program.IndexOf(".EXE");
-                if (endOfFile == -1)
-                    endOfFile = program.IndexOf(".exe");
+                int endOfFile = program.IndexOf(".exe", StringComparison.OrdinalIgnoreCase);
 
-                // If neither ".EXE" nor ".exe" occurs, endOfFile is -1 and Substring(0, 3) keeps
-                // the first three characters.
-                program = program.Substring(0, endOfFile + 4);
+                // Without ".exe" in any case, the command is taken as it stands.
+                if (endOfFile != -1)
+                    program = program.Substring(0, endOfFile + 4);
 
                 ProcessStartInfo email = new ProcessStartInfo();
                 email.FileName = program;
@@ -335,9 +332,9 @@ namespace CyneVel
         /// </summary>
         private void Mailto(string to, string subject, string body)
         {
-            // Newlines are encoded as %0A because a mailto URI cannot hold raw line breaks; the
-            // subject and other characters are passed as they are.
-            body = body.Replace("\n", "%0A");
+            // The body is percent-encoded, so line breaks, '&', '#' and '%' stay in it; the
+            // subject is passed as it is.
+            body = Uri.EscapeDataString(body);
             Process.Start("mailto:" + to + "?subject=" + subject + "&body=" + body);
         }
         #endregion

@@ -1247,6 +1247,7 @@ namespace CyneVel
                     textExport.Visibility = Visibility.Hidden;
                     Hide3DButton.Visibility = Visibility.Visible;
                     helpCanvas.Visibility = Visibility.Visible;
+                    HitTestBorder.Visibility = Visibility.Visible;
                     border1.Visibility = Visibility.Visible;
                     ButtonBar.Visibility = Visibility.Visible;
                 }

@@ -428,7 +428,7 @@ namespace CyneVel
                             }
                         }
                     }
-                    bgr.WritePixels(new Int32Rect(0, 0, (bgr.PixelWidth - 1), (bgr.PixelHeight - 1)), pixelData, bytesPerRow, 0);
+                    bgr.WritePixels(new Int32Rect(0, 0, bgr.PixelWidth, bgr.PixelHeight), pixelData, bytesPerRow, 0);
                 }
             }
             else

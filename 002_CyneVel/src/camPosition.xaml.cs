@@ -72,10 +72,11 @@ namespace CyneVel
                     Vector3D lookingat1 = Point3D.Subtract(new Point3D(PointPositions[0].X, PointPositions[0].Y, PointPositions[0].Z), campos);
                     lookingat1.Normalize();
                     // The right axis is (0,-1,0) x view; when the view is parallel to the Y axis
-                    // the cross product is zero and the orientation is undefined. For example, a
+                    // the cross product is zero and the X axis is taken instead. For example, a
                     // camera at (0,0,0) aiming at (0,500,1000) would get a view direction of about
                     // (0, 0.447, 0.894).
                     Vector3D dreh1 = Vector3D.CrossProduct(new Vector3D(0, -1, 0), lookingat1);
+                    if (dreh1.Length == 0) dreh1 = new Vector3D(1, 0, 0);
                     dreh1.Normalize();
                     // With view and right both unit length and perpendicular, up = view x right is
                     // already unit length, so it is not normalized again.
