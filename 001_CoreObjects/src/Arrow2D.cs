@@ -79,7 +79,7 @@ namespace CoreObjects
             numberText = new TextBlock();
             numberText.Text = Math.Round(deformationValue, 3).ToString(CultureInfo.InvariantCulture);
             numberText.Foreground = Brushes.MediumTurquoise;
-            numberText.RenderTransform = new TranslateTransform(row, column);
+            numberText.RenderTransform = new TranslateTransform(column, row);
             numberText.Background = Brushes.Transparent;
             numberText.IsMouseDirectlyOverChanged += new DependencyPropertyChangedEventHandler(numberText_IsMouseDirectlyOverChanged);
             numberText.Focusable = false;
@@ -112,7 +112,7 @@ namespace CoreObjects
             numberText = new TextBlock();
             numberText.Text = displayedText;
             numberText.Foreground = Brushes.MediumTurquoise;
-            numberText.RenderTransform = new TranslateTransform(row, column);
+            numberText.RenderTransform = new TranslateTransform(column, row);
             numberText.Background = Brushes.Transparent;
             numberText.Focusable = false;
 

@@ -293,13 +293,13 @@ namespace CoreObjects
 
         //ArrowTransform directionTransform
             Vector3D n1 = new Vector3D(0, 1, 0);
-            // A zero-length vector normalizes to NaN, which then spreads into the angle.
-            vector.Normalize();
+            // A zero-length vector would normalize to NaN, so it is left as it is and not turned.
+            if (vector.Length > 0) vector.Normalize();
             axis1 = Vector3D.CrossProduct(n1, vector);
             // When the vector is parallel to Y the cross product is zero; an X axis lets the 180°
             // flip for -Y work.
             if(Vector3D.Equals(axis1,new Vector3D(0,0,0)))axis1=new Vector3D(1,0,0);
-            double angle = Vector3D.AngleBetween(n1, vector);
+            double angle = vector.Length > 0 ? Vector3D.AngleBetween(n1, vector) : 0;
             
             if (arrowRotateTransform != null && arrowTransformGroup != null && arrowTranslateTransform != null)
             {
@@ -337,7 +337,11 @@ namespace CoreObjects
             else
             {
                 if(isVisible)
+                {
                     ResetBrush();
+                    // A label hidden with the arrow comes back where deformation labels are shown.
+                    SetLabelVisibility(this is DeformationArrow3D && isShowArrow == Points3D.ArrowShow.ShowArrowWithLabel);
+                }
                 else
                     SetMaterialNull();
             }

@@ -129,8 +129,7 @@ namespace CoreObjects
 
         /// <summary>
         /// Accepts two or three planes and nothing else; an empty selection fails. No existence
-        /// check is made, and the range test here lets geometryEndingPointNumber itself through,
-        /// unlike the other checks.
+        /// check is made.
         /// </summary>
         public static string CheckInputsCutPlane(List<int> selected, Points3DList pts, GeometryList geometryList)
         {
@@ -138,7 +137,7 @@ namespace CoreObjects
 
             foreach (int num in selected)
             {
-                if (num < Options.geometryStartingPointNumber || num  > Options.geometryEndingPointNumber)
+                if (num < Options.geometryStartingPointNumber || num  >= Options.geometryEndingPointNumber)
                     return geometryResources.MarkOnlyPlanes;
 
                 if (geometryList[num - Options.geometryStartingPointNumber].typeCode != GeometryTypes.Plane)

@@ -91,9 +91,8 @@ namespace CoreObjects
             ICircle3D algClass = (ICircle3D)Activator.CreateInstance(algType, parameters);
             if(!algClass.IsAvailable)
                 return;
-            // Deviations use only measured points; here the upper bound is strict '>', whereas
-            // Compute treats geometryEndingPointNumber itself as a measured point.
-            algClass.CalcDeviationParameters(new Circle3D(this.BasePoint, this.Normal, this.value1), _selected.Where(p => p.Number < Options.geometryStartingPointNumber || p.Number > Options.geometryEndingPointNumber).ToList(), 
+            // Deviations use only the measured points that Compute fits.
+            algClass.CalcDeviationParameters(new Circle3D(this.BasePoint, this.Normal, this.value1), _selected.Where(p => p.Number < Options.geometryStartingPointNumber || p.Number >= Options.geometryEndingPointNumber).ToList(), 
                                                                                                      out maxAbsolutDistance, out minAbsolutDistance, out meanAbsolutDistance);
             updateGeoTableForDeviation();
         }

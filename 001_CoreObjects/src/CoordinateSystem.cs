@@ -145,7 +145,7 @@ namespace CoreObjects {
             css.CoordinateTransformations = this.CoordinateTransformations.ToList();
             css.FlipAxis = this.FlipAxis;
             css.FlipPlane = this.FlipPlane;
-            css.Method = this.Method;
+            css.Method = internalData.Method;
             css.Origin = this.Origin;
             css.AxisAlignment = (CoordinateAxisAlignment)this.Combination;
             css.Plane = this.Plane;

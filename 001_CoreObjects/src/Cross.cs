@@ -150,7 +150,7 @@ namespace CoreObjects
             numberText.MouseLeftButtonDown += new MouseButtonEventHandler(openChangeNumber);
             numberText.Text = returnLabel();
             if (pointNumber3D > 0) numberText.Foreground = Brushes.Turquoise; else numberText.Foreground = Brushes.LightGray;
-            numberText.RenderTransform = new TranslateTransform(row, column);
+            numberText.RenderTransform = new TranslateTransform(column, row);
             numberText.Padding = new Thickness(2, 1, 2, 1);
             numberText.Background = Brushes.Transparent;
 

@@ -123,9 +123,10 @@ namespace CoreObjects
             // If start and end are the same point, n2 has no length and Normalize produces NaN.
             Vector3D n2 = Vector3D.Subtract((Vector3D)endPoint, (Vector3D)startPoint);
             n2.Normalize();
-            // When n2 is parallel to +Y the cross product is zero, leaving an axis with no
-            // direction.
+            // When n2 is parallel to Y the cross product is zero; an X axis lets the 180° flip
+            // for -Y work.
             Vector3D axis = Vector3D.CrossProduct(n1, n2);
+            if (Vector3D.Equals(axis, new Vector3D(0, 0, 0))) axis = new Vector3D(1, 0, 0);
             double angle = Vector3D.AngleBetween(n1, n2);
             axisAngleRotationBody.Angle = angle;
             axisAngleRotationBody.Axis = axis;

@@ -219,18 +219,20 @@ namespace CoreObjects
                         if (this[b].id == t) ptList.Add(Options.geometryStartingPointNumber + b);
                     }
                 }
-                errMsg = UpdateGeometry(i, ptList, false);
+                // The first dependent's failure is the one reported.
+                string dependentMsg = UpdateGeometry(i, ptList, false);
+                if (errMsg == "") errMsg = dependentMsg;
             } 
             return errMsg;
         }
 
         public void UpdateGeometryLabels()
         {
-            // Assumes the valid shapes and the points in the geometry number range line up by
-            // position when sorted.
-            for (int i = 0; i <  this.Count(x => x.Valid); i++)
+            // Each shape's derived point has the number ReturnPointNumber gives it; angles have none.
+            for (int i = 0; i < this.Count; i++)
             {
-                points3D.Where(x => x.Number >= Options.geometryStartingPointNumber && x.Number < Options.geometryEndingPointNumber).OrderBy(y => y.Number).Skip(i).First().Label = this[i].Name;
+                Points3D p = points3D.GetByPointNumber(Options.geometryStartingPointNumber + i);
+                if (p != null) p.Label = this[i].Name;
             }
         }
 
@@ -365,7 +367,7 @@ namespace CoreObjects
             for (int i = 0; i < this.Count; i++)
             {
                 // Only handles still present on the canvas are removed before the list is emptied.
-                if (Canvas3D.Children.IndexOf(this[i].graphicsHandle) != -1) Canvas3D.Children.Remove(this[i].graphicsHandle);
+                if (Canvas3D != null && Canvas3D.Children.IndexOf(this[i].graphicsHandle) != -1) Canvas3D.Children.Remove(this[i].graphicsHandle);
             }
             base.Clear();
         }

@@ -51,9 +51,10 @@ namespace CoreObjects
 
             Vector3D n1 = new Vector3D(0, 1, 0);
 
-            // When norm is parallel to Y the axis is zero and there is no fallback, unlike in
-            // Arrow3D.
+            // When norm is parallel to Y the cross product is zero; an X axis lets the 180° flip
+            // for -Y work, as in Arrow3D.
             Vector3D axis = Vector3D.CrossProduct(n1, norm);
+            if (Vector3D.Equals(axis, new Vector3D(0, 0, 0))) axis = new Vector3D(1, 0, 0);
 
             double angle = Vector3D.AngleBetween(n1, norm);
 

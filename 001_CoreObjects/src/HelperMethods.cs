@@ -70,14 +70,18 @@ namespace CoreObjects
                                     // Semicolons, spaces and tabs all separate fields, and runs of
                                     // them count as one. Lines with fewer than four fields, such
                                     // as headers or blank lines, are skipped. Only the first four
-                                    // fields are read, as number, X, Y and Z.
+                                    // fields are read, as number, X, Y and Z; a line where one
+                                    // of them is no number is skipped too.
                                     string[] values = line.Split(new char[] { ';', ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                                     if (values.Count() < 4)
                                         continue;
 
                                     double[] value = new double[4];
+                                    bool parsed = true;
                                     for (int i = 0; i < 4; i++)
-                                        double.TryParse(values[i], System.Globalization.NumberStyles.Float, new System.Globalization.CultureInfo("en-US"), out value[i]);
+                                        parsed &= double.TryParse(values[i], System.Globalization.NumberStyles.Float, new System.Globalization.CultureInfo("en-US"), out value[i]);
+                                    if (!parsed)
+                                        continue;
 
                                     // The cast truncates the point number toward zero, so 12.7
                                     // becomes 12.
@@ -115,6 +119,8 @@ namespace CoreObjects
                                             start = true;
                                             foreach (Points3DSerializable _p3DS in p3DList)
                                                 _p3DS.Number += 10000;
+                                            for (int i = 0; i < CoDEs.Count; i++)
+                                                CoDEs[i] += 10000;
                                         }
                                 }
                             }

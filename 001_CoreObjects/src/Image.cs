@@ -382,8 +382,9 @@ namespace CoreObjects
             Vector3D Pinput = new Vector3D(_im.X, _im.Y, _im.Z);
             Vector3D Pthis = new Vector3D(X, Y, Z);
             // This is the direction of the clicked pixel in the input camera's frame. Column and
-            // row are offset by cameraID.x and cameraID.y, and cameraID.z is the third component.
-            Vector3D gForClick = new Vector3D(_mp.Column - cameraID.x, _mp.Row - cameraID.y, cameraID.z);
+            // row are offset by the input camera's cameraID.x and cameraID.y, and its cameraID.z
+            // is the third component.
+            Vector3D gForClick = new Vector3D(_mp.Column - _im.cameraID.x, _mp.Row - _im.cameraID.y, _im.cameraID.z);
 
             Matrix3D testedOriMat = _im.homogenousMatrix; // this is the propper orientation matrix
             // Multiplying a Vector3D by a Matrix3D applies only the rotation part. So g is a point

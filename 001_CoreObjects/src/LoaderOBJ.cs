@@ -9,7 +9,7 @@ using SharedDataStructures;
 namespace CoreObjects
 {
     /// <summary>
-    /// Turns every line that holds three numbers into a point and draws each point as a small
+    /// Turns every vertex or bare line with three numbers into a point and draws each point as a small
     /// closed box of twelve triangles, so a bare point list can be shown as a mesh.
     /// </summary>
     class LoaderOBJ
@@ -60,6 +60,11 @@ namespace CoreObjects
                     {
                         Point3D p = default(Point3D);
 
+                        // A line led by another keyword than "v" (normals, texture points, faces,
+                        // headers) holds no point.
+                        if (line.Length > 0 && char.IsLetter(line[0]) && !line.StartsWith("v ") && !line.StartsWith("v\t"))
+                            continue;
+
                         //Get first line
                         line = line.Replace("v", "");
                         // Splitting on single spaces leaves empty items where spaces repeat.
@@ -88,8 +93,6 @@ namespace CoreObjects
                             }
                         }
 
-                        // A header or face line that happens to contain three numbers is still
-                        // taken as a point.
                         if (count == 3)
                             points.Add(p);
                     }
@@ -171,7 +174,7 @@ namespace CoreObjects
                     f = new Face();
                     f.point1 = add2Point3D(planeM, pt);
                     f.point2 = add2Point3D(planeP, pt);
-                    f.point3 = add2Point3D(planeR, pt);
+                    f.point3 = add2Point3D(planeT, pt);
                     f.computeNormal();
                     faceList.Add(f);
 

@@ -49,7 +49,7 @@ namespace CoreObjects
         public static List<IFace> load(string filename, bool showWaitDialog = false)
         {
 
-            int percentile = showWaitDialog ? (int)new FileInfo(filename).Length : 0;
+            int percentile = showWaitDialog && File.Exists(filename) ? (int)new FileInfo(filename).Length : 0;
 
             List<IFace> faces = new List<IFace>(100000);
 
@@ -76,13 +76,20 @@ namespace CoreObjects
             CultureInfo culture = new CultureInfo("en-US");
 
             // The special name is matched before the file-exists check, so a real file named
-            // "camera" is never read.
-            if (filename == "camera")
-                readSTLCamera(faces);
-            else
+            // "camera" is never read. A read that throws sets error.
+            try
             {
-                if (File.Exists(filename))
-                    readSTLFile(faces, filename, culture);
+                if (filename == "camera")
+                    readSTLCamera(faces);
+                else
+                {
+                    if (File.Exists(filename))
+                        readSTLFile(faces, filename, culture);
+                }
+            }
+            catch (Exception)
+            {
+                ((loadSTL_obj)obj).error = true;
             }
         }
         static void readSTLCamera(List<IFace> faces)

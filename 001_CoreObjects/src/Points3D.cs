@@ -494,7 +494,7 @@ namespace CoreObjects
             HomogenousMatrix.OffsetX *= factor;
             HomogenousMatrix.OffsetY *= factor;
             HomogenousMatrix.OffsetZ *= factor;
-            ball.Offset = Point;
+            if (ball != null) ball.Offset = Point;
         }
 
         public Points3DSerializable getSerialize()
@@ -579,7 +579,16 @@ namespace CoreObjects
             //update geometry arrows
             if ((this.Number >= Options.adapterStartingPointNumber && this.Number < Options.geometryEndingPointNumber) || P3dList.ShowNormalVector)
                 UpdateGeometryAdapterArrow();
-            else geometryAdapterArrow = null;
+            else
+            {
+                // An arrow already drawn leaves the canvases with its reference.
+                if (geometryAdapterArrow != null && P3dList.Canvas3D != null && P3dList.Canvas2D != null)
+                {
+                    P3dList.Canvas3D.Children.Remove(geometryAdapterArrow);
+                    P3dList.Canvas2D.Children.Remove(geometryAdapterArrow.arrowLabel);
+                }
+                geometryAdapterArrow = null;
+            }
 
             //update deformation arrow
             if (DeformationVector3D.HasValue && !(DeformationVector3D.Value.X == 0 && DeformationVector3D.Value.Y == 0 && DeformationVector3D.Value.Z == 0))
@@ -757,8 +766,8 @@ namespace CoreObjects
             {
                 ball?.Hide();
                 geometryAdapterArrow?.Show(false, false, ArrowShow.NotShow);
-                // defoArrow3D must exist whenever a vector is set.
-                if (DeformationVector3D!= null) defoArrow3D.Show(false, true, isShowArrow);
+                // A vector that was never shown has no arrow yet.
+                if (DeformationVector3D!= null) defoArrow3D?.Show(false, false, isShowArrow);
             }
         }
 

@@ -44,15 +44,15 @@ namespace CoreObjects
         private bool _flipZ = false;
 
         /// <summary>
-        /// Each position factor negates one axis, and each normal factor is that factor times -1.
-        /// Flipping X therefore maps position (x,y,z) to (-x,y,z) but normal (a,b,c) to (a,-b,-c).
-        /// Mirroring also reverses every triangle's winding.
+        /// Each position and normal factor negates one axis, so flipping X maps position (x,y,z)
+        /// to (-x,y,z) and normal (a,b,c) to (-a,b,c). Mirroring reverses every triangle's winding,
+        /// so flip swaps two indices of each triangle back.
         /// </summary>
         private Point3D[] flipPoint = new Point3D[] 
         { new Point3D(-1, 1, 1), new Point3D(1, -1, 1), new Point3D(1, 1, -1)};
 
         private Vector3D[] flipVector = new Vector3D[] 
-        { new Vector3D(1, -1, -1), new Vector3D(-1, 1, -1), new Vector3D(-1, -1, 1)};
+        { new Vector3D(-1, 1, 1), new Vector3D(1, -1, 1), new Vector3D(1, 1, -1)};
 
         /// <summary>
         /// The X, Y, Z order indexes flipPoint and flipVector and must match them.
@@ -476,6 +476,8 @@ namespace CoreObjects
         /// </summary>
         private void flip(axis a)
         {
+            // A layer whose file did not load has no geometry to mirror.
+            if (!valid()) return;
             int currentstep = 0;
             MeshGeometry3D mesh = (MeshGeometry3D)_model.Geometry;
             int cntSteps = mesh.Normals.Count + _stlData.Count;
@@ -494,13 +496,19 @@ namespace CoreObjects
                 mesh.Positions[i] = multipleVector3D(mesh.Positions[i], flipPoint[(int)a]);
                 if (++currentstep % intervalSteps == 0) Microsoft.WindowsAPICodePack.Taskbar.TaskbarManager.Instance.SetProgressValue(currentstep, cntSteps);
             }
+            for (int i = 0; i < mesh.TriangleIndices.Count; i += 3)
+            {
+                int index = mesh.TriangleIndices[i + 1];
+                mesh.TriangleIndices[i + 1] = mesh.TriangleIndices[i + 2];
+                mesh.TriangleIndices[i + 2] = index;
+            }
 
             System.Threading.Tasks.Parallel.For(0, _stlData.Count, i =>
             {
                 _stlData[i].Point1 = multipleVector3D(_stlData[i].Point1, flipPoint[(int)a]);
                 _stlData[i].Point2 = multipleVector3D(_stlData[i].Point2, flipPoint[(int)a]);
                 _stlData[i].Point3 = multipleVector3D(_stlData[i].Point3, flipPoint[(int)a]);
-                if (++currentstep % intervalSteps == 0)
+                if (System.Threading.Interlocked.Increment(ref currentstep) % intervalSteps == 0)
                 {
                     Microsoft.WindowsAPICodePack.Taskbar.TaskbarManager.Instance.SetProgressValue(currentstep, cntSteps);
                 }

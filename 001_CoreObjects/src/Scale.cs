@@ -87,8 +87,8 @@ namespace CoreObjects
 
         public void UpdatePosition()
         {
-            if (_length == null) return;
-            // Both points must still be in the list here, because an index of -1 is not checked.
+            // A scale whose point left the list keeps its body where it was.
+            if (_length == null || points.GetPointIndex(Point1) == -1 || points.GetPointIndex(Point2) == -1) return;
             _length.Reorient(points[points.GetPointIndex(Point1)].Point, points[points.GetPointIndex(Point2)].Point);
         }
 

@@ -93,12 +93,12 @@ namespace CoreObjects {
 						dmaxb = new deformationMaxBox(pointNr_, defox_, defoy_, defoz_, defoBrush_, hideLength);
 						dmaxb.OnMinimiseClick += new deformationMaxBox.minimiseClickEvent(minimiseClick);
 						dmaxb.OnBoxMove += new deformationMaxBox.boxMoveEvent(moveBox);
-						dmbPos = new Point(pointPos.X, pointPos.Y);
+						dmbPos = new Point(pointPos.X+40, pointPos.Y+40);
 					}
 					this.Children.Add(dmaxb);
 					dmaxb.BringToFront();
-					Canvas.SetTop(dmaxb, pointPos.Y+40);
-					Canvas.SetLeft(dmaxb, pointPos.X+40);
+					Canvas.SetTop(dmaxb, dmbPos.Y);
+					Canvas.SetLeft(dmaxb, dmbPos.X);
 					Canvas.SetTop(dminb, pointPos.Y+10);
 					Canvas.SetLeft(dminb, pointPos.X+10);
 				}

@@ -218,9 +218,10 @@ namespace CoreObjects
             IPlane3D p = (IPlane3D)Activator.CreateInstance(t);
             if (!p.IsAvailable) return;
 
-            // When the plug-in is available, its values overwrite the locally computed ones, after
-            // the table was already updated with the local values.
+            // When the plug-in is available, its values overwrite the locally computed ones, and
+            // the table is updated again with them.
             p.CalcDeviationParameters(new Plane3D(BasePoint, Normal), _selected, out maxAbsolutDistance, out minAbsolutDistance, out meanAbsolutDistance);
+            updateGeoTableForDeviation();
         }
 
         public override void CalcDeformation()
