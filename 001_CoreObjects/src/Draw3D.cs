@@ -90,6 +90,8 @@ namespace CoreObjects
             AxisAngleRotation3D an = new AxisAngleRotation3D();
             Vector3D v = new Vector3D(0, 1, 0);
             Vector3D rotationAxis = Vector3D.CrossProduct(v, norm);
+            // For norm along -Y the axis is zero; the X axis carries the 180 degree turn.
+            if (Vector3D.Equals(rotationAxis, new Vector3D(0, 0, 0))) rotationAxis = new Vector3D(1, 0, 0);
             double angle = Vector3D.AngleBetween(v, norm);
             an.Angle = angle;
             an.Axis = rotationAxis;
