@@ -492,7 +492,7 @@ namespace CoreObjects
         {
             if (ind2pts.Contains(g.ReturnPointNumber()))
             {
-                Points3D thisP3D = this.GetByPointNumber(g.ReturnPointNumber());
+                Points3D thisP3D = this[(int)ind2pts[g.ReturnPointNumber()]];
                 thisP3D.UpdateGeometryPoint3D(g.BasePoint, g.Normal);
                 thisP3D.IsHidden = false;
                 return true;

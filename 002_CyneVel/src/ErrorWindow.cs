@@ -177,6 +177,7 @@ namespace CyneVel
                     //kill the timer, show the user the error message, ask if they want to try
                     //sending by mail, and then close the window
                     WaitingTimer.Stop();
+                    Browser.Dispose();
                     // This runs only once, on exactly round 600, because the timer is stopped just
                     // before it.
                     if (System.Windows.MessageBox.Show(CyneVel.Properties.ErrorWindow.ConnectionFailed, CyneVel.Properties.ErrorWindow.SendingError, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
@@ -221,6 +222,9 @@ namespace CyneVel
             // Every field is set before Submit is clicked; the click is the last step that can
             // throw, so the status and settings below change only after a submit went through.
             Browser.Document.GetElementById("Submit").InvokeMember("click");
+            // The browser is released once the page answering the submit, not the form page, has
+            // loaded, so the send is not cut off.
+            Browser.DocumentCompleted += (s, a) => { if (a.Url != new Uri(KontaktURL)) ((System.Windows.Forms.WebBrowser)s).Dispose(); };
             
             // The timer is stopped right after the submit so a later tick cannot submit the form a
             // second time.

@@ -68,8 +68,9 @@ namespace CyneVel
                     Point3D campos = new Point3D(CameraPositions[i].X, CameraPositions[i].Y, CameraPositions[i].Z);
 
                     // The view direction is the unit vector from the camera to the target; a
-                    // camera placed on the target gives a zero vector, which cannot be normalized.
+                    // camera placed on the target gives a zero vector and looks along Z instead.
                     Vector3D lookingat1 = Point3D.Subtract(new Point3D(PointPositions[0].X, PointPositions[0].Y, PointPositions[0].Z), campos);
+                    if (lookingat1.Length == 0) lookingat1 = new Vector3D(0, 0, 1);
                     lookingat1.Normalize();
                     // The right axis is (0,-1,0) x view; when the view is parallel to the Y axis
                     // the cross product is zero and the X axis is taken instead. For example, a
