@@ -12,7 +12,7 @@ namespace SharedDataStructures
         /// <summary>
         /// The flag selects whether the camera poses are used inverted during the adjustment.
         /// </summary>
-        void Adjust(Pt3DList points, IEnumerable<ICameraParametersAndPosition> pt3DList, bool _computeInverse);
+        void Adjust(Pt3DList points, IEnumerable<ICameraParametersAndPosition> cameras, bool _computeInverse);
     }
     /// <summary>
     /// Camera calibration together with the camera pose.

@@ -97,9 +97,6 @@ namespace SharedDataStructures
                             {
                                 continue;
                             }
-                            // The returned array is discarded; this call has no effect on the
-                            // check below.
-                            type.GetInterfaces();
                             // The match is by full interface name rather than by type identity, so
                             // a type still counts when the contract interface comes from a
                             // separately loaded copy of this assembly.
@@ -425,8 +422,7 @@ namespace SharedDataStructures
 
             foreach (Points2DSerialize point2D in this.Points2DList)
             {
-                var newPoint2D = point2D.DeepCopy();
-                Image.Points2DList.Add(newPoint2D);
+                Image.Points2DList.Add(point2D.DeepCopy());
             }
             foreach (ManualPointSerialize manualPoint in this.ManualPointList)
                 Image.ManualPointList.Add(new ManualPointSerialize { Row = manualPoint.Row, Column = manualPoint.Column, Nr = manualPoint.Nr, HasBeenMoved = manualPoint.HasBeenMoved, backgroundColor = manualPoint.backgroundColor });
@@ -690,35 +686,35 @@ namespace SharedDataStructures
         /// </summary>
         public CameraSerialize DeepCopy()
         {
-            var Camer = new CameraSerialize();
-            Camer.Width = this.Width;
-            Camer.Height = this.Height;
-            Camer.x = x;
-            Camer.y = y;
-            Camer.z = z;
-            Camer.A1 = A1;
-            Camer.A2 = A2;
-            Camer.A3 = A3;
-            Camer.B1 = B1;
-            Camer.B2 = B2;
-            Camer.C1 = C1;
-            Camer.C2 = C2;
+            var camera = new CameraSerialize();
+            camera.Width = this.Width;
+            camera.Height = this.Height;
+            camera.x = x;
+            camera.y = y;
+            camera.z = z;
+            camera.A1 = A1;
+            camera.A2 = A2;
+            camera.A3 = A3;
+            camera.B1 = B1;
+            camera.B2 = B2;
+            camera.C1 = C1;
+            camera.C2 = C2;
 
             if (this.CameraID != null)
             {
                 // Strings are immutable, so Clone returns the same instance; this is no different
                 // from a plain assignment.
-                Camer.CameraID = (String)this.CameraID.Clone();
+                camera.CameraID = (String)this.CameraID.Clone();
             }
             if (this.Parameters != null)
             {
                 // Array Clone makes a shallow copy, which fully separates an array of bools.
-                Camer.Parameters = (bool[])this.Parameters.Clone();
+                camera.Parameters = (bool[])this.Parameters.Clone();
             }
 
-            Camer.Type = this.Type;
+            camera.Type = this.Type;
 
-            return Camer;
+            return camera;
 
         }
     }

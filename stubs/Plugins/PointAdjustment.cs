@@ -22,9 +22,9 @@ namespace Plugins
         /// gets the point nearest to its rays (Pose offsets), Error = RMS ray distance and Used true;
         /// any other point keeps its position with Used false.
         /// </summary>
-        public void Adjust(Pt3DList points, IEnumerable<ICameraParametersAndPosition> pt3DList, bool _computeInverse)
+        public void Adjust(Pt3DList points, IEnumerable<ICameraParametersAndPosition> cameraPoses, bool _computeInverse)
         {
-            List<ICameraParametersAndPosition> cameras = pt3DList.ToList();
+            List<ICameraParametersAndPosition> cameras = cameraPoses.ToList();
             foreach (PointThreeD p in points)
             {
                 var origins = new List<Point3D>();
