@@ -358,7 +358,7 @@ namespace CyneVel
         {
 
             // This is null when no plug-in type was registered, and the call below then throws.
-            ICoordinateTransformation watson = this.computeCoordinateTransformation;
+            ICoordinateTransformation transformation = this.computeCoordinateTransformation;
 
             var pointPairs = this.bundle.CoordinateSystemData.MatchingPoints.ToList();
             var points = this.bundle.points3D;
@@ -369,7 +369,7 @@ namespace CyneVel
 
             // MaximumDeviation comes from the scroll bar, ranging from 0 to 10 with a default of
             // 1.
-            bool success = watson.MatchCoordinatePoints(pointPairs, points, CoordsAdapt.IsChecked.Value, MaximumDeviation.Value, out pairList, out predictionError, out transformMatrix);
+            bool success = transformation.MatchCoordinatePoints(pointPairs, points, CoordsAdapt.IsChecked.Value, MaximumDeviation.Value, out pairList, out predictionError, out transformMatrix);
 
             if (!success)
                 return;

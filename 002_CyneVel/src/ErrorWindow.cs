@@ -411,9 +411,9 @@ namespace CyneVel
             errorFile.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
             if (errorFile.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                StreamWriter erorr = new StreamWriter(errorFile.FileName);
-                erorr.Write(_Anliegen);
-                erorr.Close();
+                StreamWriter writer = new StreamWriter(errorFile.FileName);
+                writer.Write(_Anliegen);
+                writer.Close();
                 // Saving to a file counts as a send, so the collected logs are not offered again.
                 CyneVel.Properties.Settings.Default.LastErrorSend = System.DateTime.Now;
                 CyneVel.Properties.Settings.Default.Save();

@@ -505,8 +505,8 @@ namespace CyneVel
             {
                 // A hit that is not a MeasuredPoint3D throws here, and the catch then tries camera
                 // and geometry models. A click toggles the point's selection.
-                int myInt = (theResult.VisualHit as MeasuredPoint3D).Number;
-                int index = ptsList.GetPointIndex(myInt);
+                int pointNumber = (theResult.VisualHit as MeasuredPoint3D).Number;
+                int index = ptsList.GetPointIndex(pointNumber);
                 ptsList[index].IsSelected = !ptsList[index].IsSelected;
 
                 return HitTestResultBehavior.Stop;
@@ -609,8 +609,8 @@ namespace CyneVel
         {
             try
             {
-                int myInt = (theResult.VisualHit as MeasuredPoint3D).Number;
-                if (myInt == lastShownLabel)
+                int pointNumber = (theResult.VisualHit as MeasuredPoint3D).Number;
+                if (pointNumber == lastShownLabel)
                     movedAway = false;
                 return HitTestResultBehavior.Stop;
             }

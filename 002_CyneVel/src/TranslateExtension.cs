@@ -22,13 +22,13 @@ namespace CyneVel
 
             // A key such as "Strings.Title" splits at the first dot only: "Strings" picks the
             // resource file, "Title" the entry.
-            var kyeParts = _key.Split(new[] { '.' }, 2);
-            var MyResourceManager = new ResourceManager("CyneVel.Properties." + kyeParts[0], System.Reflection.Assembly.GetExecutingAssembly());
-            // A key without a dot makes kyeParts[1] throw, which lands in the catch and returns
+            var keyParts = _key.Split(new[] { '.' }, 2);
+            var MyResourceManager = new ResourceManager("CyneVel.Properties." + keyParts[0], System.Reflection.Assembly.GetExecutingAssembly());
+            // A key without a dot makes keyParts[1] throw, which lands in the catch and returns
             // NotFoundError.
             try
             {
-                return MyResourceManager.GetString(kyeParts[1]) ?? NotFoundError;
+                return MyResourceManager.GetString(keyParts[1]) ?? NotFoundError;
             }
             catch
             {

@@ -1061,10 +1061,10 @@ namespace CyneVel
                 // redraw the arrows
                 if(arrows != null && arrows.Count > 0)
                 {
-                    foreach(var chatIsBack in pointObject)
+                    foreach(var cross in pointObject)
                     {
                         // Only crosses whose 3D point has a deformation can own an arrow.
-                        var p3D = chatIsBack.ptsList.GetByPointNumber(chatIsBack.pointNumber3D);
+                        var p3D = cross.ptsList.GetByPointNumber(cross.pointNumber3D);
                         if(p3D != null)
                         {
                             if(!p3D.DeformationVector3D.HasValue)
@@ -1074,9 +1074,9 @@ namespace CyneVel
                             for(int i = 0; i < arrows.Count; i++)
                             {
                                 var arrow = arrows[i];
-                                if(chatIsBack.pointNumber3D == arrow.p2d.UsedNumber)
+                                if(cross.pointNumber3D == arrow.p2d.UsedNumber)
             {
-                                    var planPoint = canvPicture.TranslatePoint(new Point(chatIsBack.newcolumn, chatIsBack.newrow), canvCompleteScreen);
+                                    var planPoint = canvPicture.TranslatePoint(new Point(cross.newcolumn, cross.newrow), canvCompleteScreen);
                                     arrow.Draw(planPoint.Y, planPoint.X);
 
                                     if(arrowDirection == 4) //3D Modus
@@ -1259,16 +1259,16 @@ namespace CyneVel
 
         private void print_Click(object sender, RoutedEventArgs e)
         {
-            TwoDControlPrintDialog s = new TwoDControlPrintDialog();
-            if(s.filename == "")
+            TwoDControlPrintDialog dialog = new TwoDControlPrintDialog();
+            if(dialog.filename == "")
             {
                 // The default name is on the desktop, numbered from 1 like the title.
-                s.filename = Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "\\" + TwoDControlResources.image + (pictureNumber + 1) + ".bmp";
+                dialog.filename = Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "\\" + TwoDControlResources.image + (pictureNumber + 1) + ".bmp";
 
             }
-            s.ShowDialog();
+            dialog.ShowDialog();
 
-            if (s.DialogResult == System.Windows.Forms.DialogResult.OK && s.filename != "")
+            if (dialog.DialogResult == System.Windows.Forms.DialogResult.OK && dialog.filename != "")
             {
                 //kein Toolbar mehr in Export enthalten
                 TwoDToolbarBorder.Visibility = Visibility.Hidden;
@@ -1292,19 +1292,19 @@ namespace CyneVel
 
                 //Ggf. Text im Export anzeigen
                 string exportArgs = "";
-                if(s.date)
+                if(dialog.date)
                 {
                     exportArgs += DateTime.Today.ToString("d", Thread.CurrentThread.CurrentCulture);
                 }
 
-                if(s.project)
+                if(dialog.project)
                 {
-                    exportArgs += (exportArgs == "" ? "" : " – ") + Path.GetFileNameWithoutExtension(s.filename);
+                    exportArgs += (exportArgs == "" ? "" : " – ") + Path.GetFileNameWithoutExtension(dialog.filename);
                 }
 
-                if(s.text != "")
+                if(dialog.text != "")
                 {
-                    exportArgs += (exportArgs == "" ? "" : " – ") + s.text;
+                    exportArgs += (exportArgs == "" ? "" : " – ") + dialog.text;
                 }
 
                 if(exportArgs != "")
@@ -1376,7 +1376,7 @@ namespace CyneVel
                         this.UpdateLayout();
                         // Example: image1.bmp becomes image1_xyz.bmp, image1_x.bmp …
                         // image1_Box.bmp in the same folder.
-                        string fileName = Path.GetDirectoryName(s.filename) + "\\" + Path.GetFileNameWithoutExtension(s.filename) + "_" + desc + Path.GetExtension(s.filename);
+                        string fileName = Path.GetDirectoryName(dialog.filename) + "\\" + Path.GetFileNameWithoutExtension(dialog.filename) + "_" + desc + Path.GetExtension(dialog.filename);
                         saveTwoDGrid(fileName);
                     }
 
@@ -1395,7 +1395,7 @@ namespace CyneVel
                 else
                 { 
                     // Without deformation a single file is written, e.g. image1_.bmp.
-                    string fileName = Path.GetDirectoryName(s.filename) + "\\" + Path.GetFileNameWithoutExtension(s.filename) + "_" + (Path.GetExtension(s.filename));
+                    string fileName = Path.GetDirectoryName(dialog.filename) + "\\" + Path.GetFileNameWithoutExtension(dialog.filename) + "_" + (Path.GetExtension(dialog.filename));
                     saveTwoDGrid(fileName);
                 }
 
@@ -1427,13 +1427,13 @@ namespace CyneVel
 
             rtb.Render(twoDGrid);
 
-            var crisp = new BmpBitmapEncoder();
-            crisp.Frames.Add(BitmapFrame.Create(rtb));
+            var encoder = new BmpBitmapEncoder();
+            encoder.Frames.Add(BitmapFrame.Create(rtb));
             try
             {
                 using(Stream stm = File.Create(fileName))
                 {
-                    crisp.Save(stm);
+                    encoder.Save(stm);
                 }
             }
             catch(Exception ex)

@@ -62,8 +62,8 @@ namespace CyneVel
                 // CameraPositions and indices into the bundle no longer line up with i.
                 if (CameraPositions[i].oriented)
                 {
-                    ImageSerialize bla = new ImageSerialize();
-                    bla.Points2DList = new List<Points2DSerialize>(); //we need to create this so it does not crash
+                    ImageSerialize image = new ImageSerialize();
+                    image.Points2DList = new List<Points2DSerialize>(); //we need to create this so it does not crash
 
                     Point3D campos = new Point3D(CameraPositions[i].X, CameraPositions[i].Y, CameraPositions[i].Z);
 
@@ -85,13 +85,13 @@ namespace CyneVel
 
                     // The rows hold right, up, view and position; WPF Matrix3D keeps the
                     // translation in the fourth row (OffsetX/Y/Z).
-                    bla.HomogenousMatrix = new Matrix3D(dreh1.X, dreh1.Y, dreh1.Z, 0.0, 
+                    image.HomogenousMatrix = new Matrix3D(dreh1.X, dreh1.Y, dreh1.Z, 0.0, 
                         ups1.X, ups1.Y, ups1.Z, 0.0, 
                         lookingat1.X, lookingat1.Y, lookingat1.Z, 0.0,
                         CameraPositions[i].X, CameraPositions[i].Y, CameraPositions[i].Z, 1.0);
                     
-                    bla.Oriented = CameraPositions[i].oriented;
-                    ims.Add(bla);
+                    image.Oriented = CameraPositions[i].oriented;
+                    ims.Add(image);
                 }
             }
             // The old 3D points are cleared before the single target point is handed to the

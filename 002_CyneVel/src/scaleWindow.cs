@@ -290,7 +290,7 @@ namespace CyneVel
                 return;
 
             double realScale = targetScale.ScaleValue + targetScale.deviation;
-            double b1 = targetScale.ScaleValue / realScale;
+            double scaleFactor = targetScale.ScaleValue / realScale;
 
             // A non-empty return is an error text. The views below are refreshed either way.
             string errorMessage = BundleViewData.Update(scales);
