@@ -1153,12 +1153,12 @@ namespace CyneVel
                     // ActualWidth and ActualHeight in device-independent units.
                     RenderTargetBitmap rnd = new RenderTargetBitmap((int)ThreeDGrid.ActualWidth, (int)ThreeDGrid.ActualHeight, 96, 96, PixelFormats.Pbgra32);
                     rnd.Render(ThreeDGrid);
-                    BitmapEncoder pngImage = new BmpBitmapEncoder();
-                    pngImage.Frames.Add(BitmapFrame.Create(rnd));
+                    BitmapEncoder encoder = new BmpBitmapEncoder();
+                    encoder.Frames.Add(BitmapFrame.Create(rnd));
 
                     using (System.IO.Stream fileStream = System.IO.File.Create(SFD.FileName))
                     {
-                        pngImage.Save(fileStream);
+                        encoder.Save(fileStream);
                     }
                     ThreeDToolbar.Visibility = System.Windows.Visibility.Visible;
                 }
@@ -1242,7 +1242,7 @@ namespace CyneVel
 
                     // The extension is always forced to .bmp, whatever the user typed.
                     string name = System.IO.Path.GetDirectoryName(SFD.FileName) + "\\" + System.IO.Path.GetFileNameWithoutExtension(SFD.FileName) + ".bmp";
-                    saveTwoDGrid(name);
+                    saveThreeDGrid(name);
                     ThreeDToolbar.Visibility = Visibility.Visible;
                     textExport.Visibility = Visibility.Hidden;
                     Hide3DButton.Visibility = Visibility.Visible;
@@ -1254,7 +1254,7 @@ namespace CyneVel
             }
         }
 
-        private void saveTwoDGrid(string fileName)
+        private void saveThreeDGrid(string fileName)
         {
             RenderTargetBitmap bitmap = new RenderTargetBitmap((int)ThreeDGrid.ActualWidth,
                 (int)ThreeDGrid.ActualHeight,

@@ -310,9 +310,9 @@ namespace CyneVel
                 //write to blink
                 if (bgr.Format == PixelFormats.Bgr32)
                 {
-                    // stride holds the bytes per pixel here (4 for Bgr32), and bytesPerRow is the
-                    // row stride. Example: 1000 pixels wide gives (32000 + 7) / 8 = 4000 bytes.
-                    int stride = bgr.Format.BitsPerPixel / 8;
+                    // bytesPerPixel is 4 for Bgr32, and bytesPerRow is the row stride. Example: 1000
+                    // pixels wide gives (32000 + 7) / 8 = 4000 bytes.
+                    int bytesPerPixel = bgr.Format.BitsPerPixel / 8;
                     int bytesPerRow = (bgr.PixelWidth * bgr.Format.BitsPerPixel + 7) / 8;    //https://msdn.microsoft.com/en-us/library/system.windows.media.pixelformat(v=vs.110).aspx
                     byte[] pixelData = new byte[bytesPerRow * bgr.PixelHeight];
                     bgr.CopyPixels(pixelData, bytesPerRow, 0);
@@ -345,9 +345,9 @@ namespace CyneVel
                                 {
                                     // The offset of pixel (x, y) is y * bytesPerRow + x * 4. Bytes
                                     // 0..2 are blue, green and red, and the fourth is not read.
-                                    summedIntensity += pixelData[y * bytesPerRow + x * stride];
-                                    summedIntensity += pixelData[y * bytesPerRow + x * stride + 1];
-                                    summedIntensity += pixelData[y * bytesPerRow + x * stride + 2];
+                                    summedIntensity += pixelData[y * bytesPerRow + x * bytesPerPixel];
+                                    summedIntensity += pixelData[y * bytesPerRow + x * bytesPerPixel + 1];
+                                    summedIntensity += pixelData[y * bytesPerRow + x * bytesPerPixel + 2];
                                 }
                             }
                             if ((endRow - startRow + 1) != 0 && (endCol - startCol + 1) != 0)
@@ -377,7 +377,7 @@ namespace CyneVel
                             {
                                 // The bin is the mean of B, G and R, so it stays within 0..255.
                                 histogramm[(pixelData[row] + pixelData[row + 1] + pixelData[row + 2]) / 3]++;
-                                row += stride;
+                                row += bytesPerPixel;
                             }
                         }
 
@@ -424,7 +424,7 @@ namespace CyneVel
                                     pixelData[row + 1] = (byte) Math.Min(255, Math.Max(0, pixelData[row + 1] * newIntensity / sum));
                                     pixelData[row] = (byte) Math.Min(255, Math.Max(0, pixelData[row] * newIntensity / sum));
                                 }
-                                row += stride;
+                                row += bytesPerPixel;
                             }
                         }
                     }
@@ -787,8 +787,8 @@ namespace CyneVel
         /// <summary>
         /// redraw photo
         /// </summary>
-        /// <param name="ptCurrent"></param>
-        private void canvasSizeRedraw(Size ptCurrent)
+        /// <param name="newSize"></param>
+        private void canvasSizeRedraw(Size newSize)
         {
             // redraw teh crosses
             if(pointObject != null)
@@ -797,7 +797,7 @@ namespace CyneVel
                 // new position, since canvCompleteScreen does not follow the picture's margin.
                 for(int counter = 0; counter < pointObject.GetLength(0); counter++)
                 {
-                    pointObject[counter].sizeChange(ptCurrent.Height, ptCurrent.Width, false);
+                    pointObject[counter].sizeChange(newSize.Height, newSize.Width, false);
 
                     // redraw the arrows
                     if(arrows != null)
@@ -835,7 +835,7 @@ namespace CyneVel
                 {
                     foreach(var manualPoint in image.ManualPointList)
                     {
-                        manualPoint.SizeChange(ptCurrent.Height, ptCurrent.Width);
+                        manualPoint.SizeChange(newSize.Height, newSize.Width);
                     }
                 }
 
@@ -1497,7 +1497,7 @@ namespace CyneVel
             Vector3D r2 = new Vector3D(images[pictureNumber].R21, images[pictureNumber].R22, images[pictureNumber].R23);
 
             //Vektoren zum Projizieren
-            var userVector = new[] { new Vector3D(1, 1, 1), new Vector3D(1, 0, 0), new Vector3D(0, 1, 0), new Vector3D(0, 0, 1), new Vector3D(1, 1, 1) };
+            var useVector = new[] { new Vector3D(1, 1, 1), new Vector3D(1, 0, 0), new Vector3D(0, 1, 0), new Vector3D(0, 0, 1), new Vector3D(1, 1, 1) };
 
             foreach(var arrow in arrows)
             {
@@ -1508,9 +1508,9 @@ namespace CyneVel
                     if(currPoint3D.DeformationVector3D.HasValue)
                     {
                         //projecting deformation onto viewing plane defined by control points
-                        Vector3D useVectorRelative = new Vector3D(userVector[arrowDirection].X * currPoint3D.DeformationVector3D.Value.X,
-                            userVector[arrowDirection].Y * currPoint3D.DeformationVector3D.Value.Y,
-                            userVector[arrowDirection].Z * currPoint3D.DeformationVector3D.Value.Z);
+                        Vector3D useVectorRelative = new Vector3D(useVector[arrowDirection].X * currPoint3D.DeformationVector3D.Value.X,
+                            useVector[arrowDirection].Y * currPoint3D.DeformationVector3D.Value.Y,
+                            useVector[arrowDirection].Z * currPoint3D.DeformationVector3D.Value.Z);
 
                         var arrowTop = Vector3D.DotProduct(r2, useVectorRelative);
                         var arrowLeft = Vector3D.DotProduct(r1, useVectorRelative);

@@ -162,7 +162,7 @@ namespace CyneVel
             i++;
         }
 
-        private void closeDistanceTable(object sender, FormClosingEventArgs e)
+        private void geometryTable_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Only the user's close hides the table; cancelling the main window's close of its
             // MDI children would keep the program from ending.
@@ -172,7 +172,7 @@ namespace CyneVel
             this.Hide();
         }
 
-        private void distanceTable_Load(object sender, EventArgs e)
+        private void geometryTable_Load(object sender, EventArgs e)
         {
             this.Icon = new Icon(this.GetType().Module.Assembly.GetManifestResourceStream
                                 ("CyneVel.QuabeBex.ico"));
@@ -681,8 +681,8 @@ namespace CyneVel
             this.Controls.Add(this.toolStripContainer1);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.SizableToolWindow;
             this.Name = "geometryTable";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.closeDistanceTable);
-            this.Load += new System.EventHandler(this.distanceTable_Load);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.geometryTable_FormClosing);
+            this.Load += new System.EventHandler(this.geometryTable_Load);
             this.toolStripContainer1.ContentPanel.ResumeLayout(false);
             this.toolStripContainer1.TopToolStripPanel.ResumeLayout(false);
             this.toolStripContainer1.TopToolStripPanel.PerformLayout();

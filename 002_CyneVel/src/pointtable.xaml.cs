@@ -90,9 +90,9 @@ namespace CyneVel
         private void points3D_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
             //Selection from the rows of the point table
-            var L = ListViewPoints3D.SelectedItems.Cast<Points3D>().Select(x => x.Number).ToList();
+            var selectedNumbers = ListViewPoints3D.SelectedItems.Cast<Points3D>().Select(x => x.Number).ToList();
 
-            Points3DList label = (Points3DList) ListViewPoints3D.DataContext;
+            Points3DList points = (Points3DList) ListViewPoints3D.DataContext;
             
             // Only newly selected rows are toggled, so a deselected row keeps its IsSelected flag.
             foreach (Points3D pt in e.AddedItems)
