@@ -105,8 +105,7 @@ namespace CyneVel
             Int32 input_int;
             if (!Int32.TryParse(originTextBox.Text, out input_int))
             {
-                string message = CyneVel.Properties.coordinateSystemResources.EnterNumber;
-                Coordinate_ERROR0.Text = message;
+                Coordinate_ERROR0.Text = CyneVel.Properties.coordinateSystemResources.EnterNumber;
                 originTextBox.Foreground = System.Windows.Media.Brushes.Red;
             }
             else
@@ -115,40 +114,35 @@ namespace CyneVel
                 // found.
                 if (bundle.points3D.GetPointIndex(input_int) == -1)
                 {
-                    string message = CyneVel.Properties.coordinateSystemResources.EnterExistingPoint;
-                    Coordinate_ERROR0.Text = message;
+                    Coordinate_ERROR0.Text = CyneVel.Properties.coordinateSystemResources.EnterExistingPoint;
                     originTextBox.Foreground = System.Windows.Media.Brushes.Red;
                 }
             }
 
             if (!Int32.TryParse(axisTextBox.Text, out input_int))
             {
-                string message = CyneVel.Properties.coordinateSystemResources.EnterNumber;
-                Coordinate_ERROR1.Text = message;
+                Coordinate_ERROR1.Text = CyneVel.Properties.coordinateSystemResources.EnterNumber;
                 axisTextBox.Foreground = System.Windows.Media.Brushes.Red;
             }
             else
             {
                 if (bundle.points3D.GetPointIndex(input_int) == -1)
                 {
-                    string message = CyneVel.Properties.coordinateSystemResources.EnterExistingPoint;
-                    Coordinate_ERROR1.Text = message;
+                    Coordinate_ERROR1.Text = CyneVel.Properties.coordinateSystemResources.EnterExistingPoint;
                     axisTextBox.Foreground = System.Windows.Media.Brushes.Red;
                 }
             }
 
             if (!Int32.TryParse(planeTextBox.Text, out input_int))
             {
-                string message = CyneVel.Properties.coordinateSystemResources.EnterNumber;
-                Coordinate_ERROR2.Text = message;
+                Coordinate_ERROR2.Text = CyneVel.Properties.coordinateSystemResources.EnterNumber;
                 planeTextBox.Foreground = System.Windows.Media.Brushes.Red;
             }
             else
             {
                 if (bundle.points3D.GetPointIndex(input_int) == -1)
                 {
-                    string message = CyneVel.Properties.coordinateSystemResources.EnterExistingPoint;
-                    Coordinate_ERROR2.Text = message;
+                    Coordinate_ERROR2.Text = CyneVel.Properties.coordinateSystemResources.EnterExistingPoint;
                     planeTextBox.Foreground = System.Windows.Media.Brushes.Red;
                 }
             }

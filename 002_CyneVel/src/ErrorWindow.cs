@@ -95,8 +95,7 @@ namespace CyneVel
                     //if file is not blank it is written to the content string
                     if (myContent.Trim() != "")
                     {
-                        string preparedContent = file.Name + "\n\n" + myContent + "\n\n";
-                        messagecontent = messagecontent + preparedContent;
+                        messagecontent = messagecontent + file.Name + "\n\n" + myContent + "\n\n";
                         nbrmessages++;
                     }
                     reader.Close();

@@ -921,8 +921,7 @@ namespace CyneVel
             top += varyMarginY * (centerY);
             right += varyMarginX * (1 - centerX);
             bottom += varyMarginY * (1 - centerY);
-            var mOptions = new Thickness(left, top, right, bottom);
-            canvPicture.Margin = mOptions;
+            canvPicture.Margin = new Thickness(left, top, right, bottom);
         }
 
         private void mouseDown(object sender, MouseButtonEventArgs e)
@@ -1022,8 +1021,7 @@ namespace CyneVel
                 // start is reset after every step, so each move shifts the canvas by its own delta
                 // only.
                 start = e.GetPosition(twoDGrid);
-                var options = new Thickness(left, top, right, bottom);
-                canvPicture.Margin = options;
+                canvPicture.Margin = new Thickness(left, top, right, bottom);
             }
 
             if(e.RightButton == MouseButtonState.Pressed)
@@ -1047,8 +1045,7 @@ namespace CyneVel
                     top += 0.001 * diff.Y * canvPicture.ActualWidth;
                     right += 0.001 * diff.Y * canvPicture.ActualWidth;
                     bottom += 0.001 * diff.Y * canvPicture.ActualWidth;
-                    var options = new Thickness(left, top, right, bottom);
-                    canvPicture.Margin = options;
+                    canvPicture.Margin = new Thickness(left, top, right, bottom);
                 }
             }
 

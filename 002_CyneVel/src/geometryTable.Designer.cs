@@ -57,8 +57,7 @@ namespace CyneVel
             this.geometryList = this.MDIParentForm.BundleViewData.geometryList;
             this.points3D = MDIParentForm.BundleViewData.points3D;
 
-            Color color = Color.LightGray;
-            geometryDataGridView.GridColor = color;
+            geometryDataGridView.GridColor = Color.LightGray;
             geometryDataGridView.CellBorderStyle = DataGridViewCellBorderStyle.SingleHorizontal;
             geometryDataGridView.ClipboardCopyMode = DataGridViewClipboardCopyMode.EnableWithoutHeaderText;
 

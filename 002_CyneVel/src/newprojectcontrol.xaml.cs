@@ -147,9 +147,7 @@ namespace CyneVel
             if (result == System.Windows.Forms.DialogResult.OK && sfd.FileName != "")
             {
 
-                string filename = sfd.FileName;
-
-                filePath.Text = filename;
+                filePath.Text = sfd.FileName;
 
                 startingPointsButton.IsEnabled = true;
                 // Both a path and start points are needed; start points may already be filled in

@@ -22,16 +22,14 @@ namespace CyneVel.Properties
             {
                 // A missing key gives null, which passes the cast; an entry of another type throws
                 // InvalidCastException here.
-                object resource = (Bitmap)Resources.ResourceManager.GetObject("about_img", Resources.resourceCulture);
-                return (Bitmap)resource;
+                return (Bitmap)Resources.ResourceManager.GetObject("about_img", Resources.resourceCulture);
             }
         }
         internal static Bitmap angle
         {
             get
             {
-                object resource = (Bitmap)Resources.ResourceManager.GetObject("angle", Resources.resourceCulture);
-                return (Bitmap)resource;
+                return (Bitmap)Resources.ResourceManager.GetObject("angle", Resources.resourceCulture);
             }
         }
         /// <summary>
@@ -54,32 +52,28 @@ namespace CyneVel.Properties
         {
             get
             {
-                object resource = (Bitmap)Resources.ResourceManager.GetObject("Copy", Resources.resourceCulture);
-                return (Bitmap)resource;
+                return (Bitmap)Resources.ResourceManager.GetObject("Copy", Resources.resourceCulture);
             }
         }
         internal static Bitmap deformation2
         {
             get
             {
-                object resource = (Bitmap)Resources.ResourceManager.GetObject("deformation2", Resources.resourceCulture);
-                return (Bitmap)resource;
+                return (Bitmap)Resources.ResourceManager.GetObject("deformation2", Resources.resourceCulture);
             }
         }
         internal static Bitmap delete
         {
             get
             {
-                object resource = (Bitmap)Resources.ResourceManager.GetObject("delete", Resources.resourceCulture);
-                return (Bitmap)resource;
+                return (Bitmap)Resources.ResourceManager.GetObject("delete", Resources.resourceCulture);
             }
         }
         internal static Bitmap getPoints
         {
             get
             {
-                object resource = (Bitmap)Resources.ResourceManager.GetObject("getPoints", Resources.resourceCulture);
-                return (Bitmap)resource;
+                return (Bitmap)Resources.ResourceManager.GetObject("getPoints", Resources.resourceCulture);
             }
         }
         internal static Icon QuabeBex
@@ -88,8 +82,7 @@ namespace CyneVel.Properties
             {
                 // The entry must be stored as an Icon; a Bitmap under this key would fail the
                 // cast.
-                object resource = (Icon)Resources.ResourceManager.GetObject("QuabeBex", Resources.resourceCulture);
-                return (Icon)resource;
+                return (Icon)Resources.ResourceManager.GetObject("QuabeBex", Resources.resourceCulture);
             }
         }
         internal static string Lizenzbedingungen_Viewer
@@ -120,32 +113,28 @@ namespace CyneVel.Properties
         {
             get
             {
-                object resource = (Bitmap)Resources.ResourceManager.GetObject("planeDirectionCut", Resources.resourceCulture);
-                return (Bitmap)resource;
+                return (Bitmap)Resources.ResourceManager.GetObject("planeDirectionCut", Resources.resourceCulture);
             }
         }
         internal static Bitmap planePointProjection
         {
             get
             {
-                object resource = (Bitmap)Resources.ResourceManager.GetObject("planePointProjection", Resources.resourceCulture);
-                return (Bitmap)resource;
+                return (Bitmap)Resources.ResourceManager.GetObject("planePointProjection", Resources.resourceCulture);
             }
         }
         internal static Bitmap RepeatHS
         {
             get
             {
-                object resource = (Bitmap)Resources.ResourceManager.GetObject("RepeatHS", Resources.resourceCulture);
-                return (Bitmap)resource;
+                return (Bitmap)Resources.ResourceManager.GetObject("RepeatHS", Resources.resourceCulture);
             }
         }
         internal static Bitmap setPoints
         {
             get
             {
-                object resource = (Bitmap)Resources.ResourceManager.GetObject("setPoints", Resources.resourceCulture);
-                return (Bitmap)resource;
+                return (Bitmap)Resources.ResourceManager.GetObject("setPoints", Resources.resourceCulture);
             }
         }
         internal Resources()
