@@ -496,7 +496,7 @@ namespace CyneVel
         }
 
         /// <summary>
-        /// A geometry on the selected points: the first commit's input check, then the list's
+        /// A geometry on the selected points: first the input check, then the list's
         /// add method; any message is shown.
         /// </summary>
         private void AddGeometry(Func<List<int>, Points3DList, GeometryList, string> check, Func<List<int>, string> add)
