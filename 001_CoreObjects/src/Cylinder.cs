@@ -123,42 +123,42 @@ namespace CoreObjects
             for (int i = 0; i < points.Count; ++i)
             {
                 p =  this.BasePoint - Vector3D.DotProduct(this.BasePoint - points[i].Point, Normal) * Normal;
-                bool y = false;
+                bool newExtreme = false;
 
                 // Points are ordered lexicographically by X, then Y, then Z, which along a line
                 // gives its two ends unless the axis is perpendicular to the X axis with ties
                 // broken further on.
                 if (p.X < min.X)
-                    y = true;
+                    newExtreme = true;
                 else if (p.X == min.X)
                 {
                     if (p.Y < min.Y)
-                        y = true;
+                        newExtreme = true;
                     else if (p.Y == min.Y)
                         if (p.Z < min.Z)
-                            y = true;
+                            newExtreme = true;
                 }
                     
-                if (y)
+                if (newExtreme)
                 {
-                    y = false;
+                    newExtreme = false;
                     min = p;
                 }
 
 
-                // y is reset only when min was updated, so here it is false unless a max
+                // newExtreme is reset only when min was updated, so here it is false unless a max
                 // comparison sets it.
                 if (p.X > max.X)
-                    y = true;
+                    newExtreme = true;
                 else if (p.X == max.X)
                 {
                     if (p.Y > max.Y)
-                        y = true;
+                        newExtreme = true;
                     else if (p.Y == max.Y)
                         if (p.Z > max.Z)
-                            y = true;
+                            newExtreme = true;
                 }
-                if(y)
+                if(newExtreme)
                     max = p;
             }
 

@@ -59,7 +59,7 @@ namespace CoreObjects
         {
             SolidColorBrush lb = new SolidColorBrush();
             lb.Color = Colors.LightBlue;
-            Disk3D cyl = new Disk3D();
+            Disk3D disk = new Disk3D();
 
             ScaleTransform3D st = new ScaleTransform3D(radius, radius, radius);
             DiffuseMaterial mat = new DiffuseMaterial();
@@ -67,10 +67,10 @@ namespace CoreObjects
             mat.Brush = lb;
             mat2.Brush = new SolidColorBrush(Colors.LightGreen);
 
-            cyl.Material = mat;
-            cyl.type = type;
-            cyl._content.BackMaterial = mat2;
-            cyl.Transform = st;
+            disk.Material = mat;
+            disk.type = type;
+            disk._content.BackMaterial = mat2;
+            disk.Transform = st;
 
             // Turns the disk 180 degrees about X first, which swaps its front and back faces, and
             // then scales it by the radius.
@@ -103,9 +103,9 @@ namespace CoreObjects
             dg1.Children.Add(rt);
             dg1.Children.Add(tran);
 
-            cyl.Transform = dg1;
-            modelVisual3D.Children.Add(cyl);
-            return cyl;
+            disk.Transform = dg1;
+            modelVisual3D.Children.Add(disk);
+            return disk;
         }
 
 

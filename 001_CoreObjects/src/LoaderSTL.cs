@@ -49,14 +49,14 @@ namespace CoreObjects
         public static List<IFace> load(string filename, bool showWaitDialog = false)
         {
 
-            int percentile = showWaitDialog && File.Exists(filename) ? (int)new FileInfo(filename).Length : 0;
+            int fileSize = showWaitDialog && File.Exists(filename) ? (int)new FileInfo(filename).Length : 0;
 
             List<IFace> faces = new List<IFace>(100000);
 
             // Join blocks straight away, so the caller waits just as it would for a direct call.
             // The work simply runs on a separate thread.
             Thread t = new Thread(loadSTL_threading);
-            loadSTL_obj obj = new loadSTL_obj(faces, filename, percentile / 100);
+            loadSTL_obj obj = new loadSTL_obj(faces, filename, fileSize / 100);
             // The shared faces list is filled by the worker thread and returned after Join, so the
             // caller never sees it half-filled.
             t.Start(obj);
