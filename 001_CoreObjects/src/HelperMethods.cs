@@ -64,7 +64,7 @@ namespace CoreObjects
                             {
                                 string line;
                                 bool start = false;
-                                List<int> CoDEs = new List<int>();
+                                List<int> numbers = new List<int>();
                                 while ((line = sr.ReadLine()) != null)
                                 {
                                     // Semicolons, spaces and tabs all separate fields, and runs of
@@ -105,10 +105,10 @@ namespace CoreObjects
 
                                     // The duplicate test uses the number after any shift, so the
                                     // first occurrence of a number is the one kept.
-                                    if (CoDEs.Contains(p3DS.Number))
+                                    if (numbers.Contains(p3DS.Number))
                                         continue;
 
-                                    CoDEs.Add(p3DS.Number);
+                                    numbers.Add(p3DS.Number);
 
                                     p3DList.Add(p3DS);
 
@@ -119,8 +119,8 @@ namespace CoreObjects
                                             start = true;
                                             foreach (Points3DSerializable _p3DS in p3DList)
                                                 _p3DS.Number += 10000;
-                                            for (int i = 0; i < CoDEs.Count; i++)
-                                                CoDEs[i] += 10000;
+                                            for (int i = 0; i < numbers.Count; i++)
+                                                numbers[i] += 10000;
                                         }
                                 }
                             }

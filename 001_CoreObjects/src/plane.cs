@@ -229,9 +229,9 @@ namespace CoreObjects
             foreach (Points3D p in points3D.Where(p => p.IsSelected))
             {
                 Vector3D ptOnLine = Geometry.OrthogonalProjection((Vector3D)p.Point, (Vector3D)this.BasePoint, this.Normal);
-                Vector3D harm = Vector3D.Subtract(ptOnLine, (Vector3D)p.Point);
+                Vector3D deformation = Vector3D.Subtract(ptOnLine, (Vector3D)p.Point);
                 // Deformation points from each selected point to its projection on the plane.
-                p.DeformationVector3D = harm;
+                p.DeformationVector3D = deformation;
             }
         }
 

@@ -82,11 +82,11 @@ namespace CoreObjects
                 // Vector from the point to the center scaled to the point's distance outside the
                 // sphere, e.g. a point 12 from the center of a sphere of radius 10 gets length 2
                 // toward the center.
-                Vector3D harm = Vector3D.Subtract((Vector3D)BasePoint, (Vector3D)p.Point);
-                double dist = harm.Length;
-                harm.Normalize();
-                harm = Vector3D.Multiply(harm, (dist - value1));
-                p.DeformationVector3D = harm;
+                Vector3D deformation = Vector3D.Subtract((Vector3D)BasePoint, (Vector3D)p.Point);
+                double dist = deformation.Length;
+                deformation.Normalize();
+                deformation = Vector3D.Multiply(deformation, (dist - value1));
+                p.DeformationVector3D = deformation;
             }
         }
         public override string Type
