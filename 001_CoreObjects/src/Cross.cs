@@ -297,8 +297,8 @@ namespace CoreObjects
         public void sizeChange(double height, double width, bool rotate)
         {
             Double arv1 = width / height;
-            Double arv2 = (double)pictureWidth;
-            Double arv3 = (double)pictureHeight;
+            Double arv2 = pictureWidth;
+            Double arv3 = pictureHeight;
             Double arv4 = arv2 / arv3;
 
             // A wider canvas means bars to the left and right; otherwise they are at the top and

@@ -399,7 +399,7 @@ namespace CoreObjects
 
                         //update deformation box
                         if (defoBox == null)
-                            defoBox = new deformationBox((int)Number, X, Y,
+                            defoBox = new deformationBox(Number, X, Y,
                                 deformationVector3D.Value.X, deformationVector3D.Value.Y, deformationVector3D.Value.Z, ArrowBrush, false);
                         else
                             defoBox.Update(X, Y,
@@ -651,7 +651,7 @@ namespace CoreObjects
             ep = Point3D.Add(this.Point, GetDefoVector(P3dList.ArrowDirection));
 
             if (defoBox == null)
-                defoBox = new deformationBox((int)Number, sp.X, sp.Y, ep.X-sp.X, ep.Y-sp.Y, ep.Z-sp.Z, _arrowBrush, false);
+                defoBox = new deformationBox(Number, sp.X, sp.Y, ep.X-sp.X, ep.Y-sp.Y, ep.Z-sp.Z, _arrowBrush, false);
             else
                 defoBox.Update(sp.X, sp.Y, ep.X - sp.X, ep.Y - sp.Y, ep.Z - sp.Z, _arrowBrush);
             

@@ -47,8 +47,8 @@ namespace CoreObjects
             if (_selected.Count > 2)
             {
                 Plane3D piece = p.Compute(_selected);
-                return new Point3DSource(0, (double)piece.Center.X, (double)piece.Center.Y, (double)piece.Center.Z,
-                    (double)piece.Normal.X, (double)piece.Normal.Y, (double)piece.Normal.Z);
+                return new Point3DSource(0, piece.Center.X, piece.Center.Y, piece.Center.Z,
+                    piece.Normal.X, piece.Normal.Y, piece.Normal.Z);
             }
             else
             {
@@ -63,7 +63,7 @@ namespace CoreObjects
 
                 // Base point is the midpoint, e.g. (0,0,0) and (2,4,6) give (1,2,3).
                 Point3D basePoint = Point3D.Add(_selected[0].Point, (Vector3D)_selected[1].Point);
-                basePoint = (Point3D)Vector3D.Multiply((Vector3D)basePoint, (double)0.5);
+                basePoint = (Point3D)Vector3D.Multiply((Vector3D)basePoint, 0.5);
                 return new Point3DSource(0, basePoint.X, basePoint.Y, basePoint.Z, nrm.X, nrm.Y, nrm.Z);
             }
 
@@ -135,7 +135,7 @@ namespace CoreObjects
                 Normal = Vector3D.CrossProduct(dir, v);
 
                 BasePoint = Point3D.Add(points3D.GetByPointNumber(_selected[0].Number).Point, (Vector3D)points3D.GetByPointNumber(_selected[1].Number).Point);
-                BasePoint = (Point3D)Vector3D.Multiply((Vector3D)BasePoint, (double)0.5);
+                BasePoint = (Point3D)Vector3D.Multiply((Vector3D)BasePoint, 0.5);
                 valid = true;
                 return true;
             }
@@ -197,9 +197,9 @@ namespace CoreObjects
             {
                 Vector3D ptOnLine = Geometry.OrthogonalProjection((Vector3D)ptn.Point, (Vector3D)this.BasePoint, this.Normal);
                 Point3D ptOnLineFar = Point3D.Add(this.BasePoint, Vector3D.Multiply(1e5, this.Normal));
-                double d = Point3D.Subtract((Point3D)ptn.Point, (Point3D)ptOnLine).Length;
+                double d = Point3D.Subtract(ptn.Point, (Point3D)ptOnLine).Length;
                 double d2 = Point3D.Subtract((Point3D)ptOnLine, ptOnLineFar).Length;
-                double d3 = Point3D.Subtract((Point3D)ptn.Point, ptOnLineFar).Length;
+                double d3 = Point3D.Subtract(ptn.Point, ptOnLineFar).Length;
 
                 if (d3 > d2) d *= -1;
 
