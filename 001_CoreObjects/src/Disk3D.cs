@@ -29,8 +29,7 @@ namespace CoreObjects
         /// </summary>
         private Vector3D GetNormal()
         {
-            double y = 1;
-            return new Vector3D(0, y, 0);
+            return new Vector3D(0, 1, 0);
         }
 
         private Point GetTextureCoordinate(double t, double y)

@@ -546,17 +546,14 @@ namespace CoreObjects
                 ball.SigmaTransform(HomogenousIdentyMatrix, false);
             }
             // Vector3D.Multiply ignores the translation of m, so only the direction turns.
-            Vector3D tempNormal = Vector3D.Multiply(Normal, m);
-            Normal = tempNormal;
+            Normal = Vector3D.Multiply(Normal, m);
             if (geometryAdapterArrow != null)
             {
-                Matrix3D geometryAdapterArrowMatrix = geometryAdapterArrow.Transform.Value;
-                geometryAdapterArrow.Transform = new MatrixTransform3D(Matrix3D.Multiply(geometryAdapterArrowMatrix, m));
+                geometryAdapterArrow.Transform = new MatrixTransform3D(Matrix3D.Multiply(geometryAdapterArrow.Transform.Value, m));
             }
             if (defoArrow3D != null)
             {
-                Matrix3D dAM = defoArrow3D.Transform.Value;
-                defoArrow3D.Transform = new MatrixTransform3D(Matrix3D.Multiply(dAM, m));
+                defoArrow3D.Transform = new MatrixTransform3D(Matrix3D.Multiply(defoArrow3D.Transform.Value, m));
             }
             // Goes through the property setter, so in GUI mode MaxDeformation, the arrow and the
             // box are refreshed too. defoBox must exist whenever the vector is non-zero.
