@@ -125,14 +125,14 @@ namespace CoreObjects
             get
             {
                 // Only numbers from 1 to 1023 count as coded points.
-                return (from x in points2DList where x.RecognizedNumber > 0 && x.RecognizedNumber < 1024 select x).Count();
+                return (from x in points2DList where x.RecognizedNumber > 0 && x.RecognizedNumber < Options.reservedPointsStartingNumber select x).Count();
             }
         }
         public Int32 NumberUsedCoded
         {
             get
             {
-                return (from x in points2DList where x.UsedNumber > 0 && x.UsedNumber < 1024 select x).Count();
+                return (from x in points2DList where x.UsedNumber > 0 && x.UsedNumber < Options.reservedPointsStartingNumber select x).Count();
             }
         }
         /// <summary>

@@ -174,9 +174,10 @@ namespace CoreObjects
         #region P3Dbrush
 
         /// <summary>
-        /// The ranges are tested in this order and the first match wins. They assume 1024 &lt;=
-        /// adapter start &lt;= geometry start &lt;= geometry end; otherwise some ranges are empty.
-        /// Numbers from geometry end upward and below 1024 fall through to the quality colours.
+        /// The ranges are tested in this order and the first match wins. They assume reserved start
+        /// &lt;= adapter start &lt;= geometry start &lt;= geometry end; otherwise some ranges are
+        /// empty. Numbers from geometry end upward and below reserved start fall through to the
+        /// quality colours.
         /// </summary>
         public Brush Point3DBrush
         {
@@ -187,7 +188,7 @@ namespace CoreObjects
                 else if (Number >= Options.adapterStartingPointNumber & Number < Options.geometryStartingPointNumber && TypeLabel.Contains(Options.ObstacleTypeString))
                     return Brushes.MistyRose;
                 else if (Number >= Options.adapterStartingPointNumber & Number < Options.geometryStartingPointNumber) return Brushes.SlateGray;
-                else if (Number >= 1024 & Number < Options.adapterStartingPointNumber) return Brushes.Blue;
+                else if (Number >= Options.reservedPointsStartingNumber & Number < Options.adapterStartingPointNumber) return Brushes.Blue;
                 else if (P3dList.ShowAdvancedQualityParameters)
                 {
                     // A single weak criterion lowers the class. For example, 25 observations with
@@ -736,14 +737,14 @@ namespace CoreObjects
 
         /// <summary>
         /// Hidden points are left alone. The first matching rule hides the point, and numbers from
-        /// 1024 up to geometry end are never hidden here.
+        /// reserved start up to geometry end are never hidden here.
         /// </summary>
         public void WhiteBlackCodedChanged()
         {
             if (!IsHidden)
             {
                 if (!isWhite && Number >= Options.geometryEndingPointNumber && P3dList.ShowWhiteOnBlack) this.IsVisible = false;
-                else if ((Number < 1024) && P3dList.ShowCoded) this.IsVisible = false;
+                else if ((Number < Options.reservedPointsStartingNumber) && P3dList.ShowCoded) this.IsVisible = false;
                 else if (isWhite && Number >= Options.geometryEndingPointNumber && P3dList.ShowBlackOnWhite) this.IsVisible = false;
                 else this.IsVisible = true;
             }
