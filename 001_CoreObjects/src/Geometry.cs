@@ -54,7 +54,7 @@ namespace CoreObjects
             maxAbsolutDistance = gs.MaxDeviation;
             minAbsolutDistance = gs.MinDeviation;
             meanAbsolutDistance = gs.MeanDeviation;
-            Paint2();
+            Repaint();
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace CoreObjects
             id = nextId++;
             name = Type + " " + (geo.Count + 1);
             Calc(pts.Where(x => _selected.Contains(x.Number)).Cast<INumberedPoint>().ToList());
-            if (valid) CalcDeviation2();
+            if (valid) RecalcDeviation();
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -212,7 +212,7 @@ namespace CoreObjects
         /// <summary>
         /// Deviations of the stored inputs from the geometry.
         /// </summary>
-        public void CalcDeviation2()
+        public void RecalcDeviation()
         {
             CalcDeviationParameters(InputPoints());
         }
@@ -221,7 +221,7 @@ namespace CoreObjects
         /// Draws the geometry again from its stored inputs, e.g. after a transformation; a hidden
         /// geometry stays hidden.
         /// </summary>
-        public void Paint2()
+        public void Repaint()
         {
             if (valid) Paint(InputPoints());
             if (IsHidden && ThreeD != null && graphicsHandle != null) ThreeD.Children.Remove(graphicsHandle);

@@ -202,7 +202,7 @@ namespace CoreObjects
 
             // Angles get no derived point, so they cannot serve as input to other shapes.
             if( g.typeCode != GeometryTypes.Angle) points3D.CreatePointForGeometry(this[index]);
-            g.CalcDeviation2();
+            g.RecalcDeviation();
 
             if (index >= this.Count) return "";
             string errMsg = "" ;
@@ -310,7 +310,7 @@ namespace CoreObjects
                 g.Normal = Vector3D.Multiply(g.Normal, HomogenousMatrix);
 
                 if (Canvas3D != null) Canvas3D.Children.Remove(g.graphicsHandle);
-                g.Paint2();
+                g.Repaint();
             }
 
         }
