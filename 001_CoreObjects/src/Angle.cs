@@ -47,8 +47,7 @@ namespace CoreObjects
             if (algType == null)
                 return false;
 
-            object[] parameters = new object[] { };
-            IAngle3D algClass = (IAngle3D)Activator.CreateInstance(algType, parameters);
+            IAngle3D algClass = (IAngle3D)Activator.CreateInstance(algType, new object[] { });
             if(!algClass.IsAvailable)
                 return false;
 

@@ -87,8 +87,7 @@ namespace CoreObjects
             if (algType == null)
                 return;
 
-            object[] parameters = new object[] { };
-            ICircle3D algClass = (ICircle3D)Activator.CreateInstance(algType, parameters);
+            ICircle3D algClass = (ICircle3D)Activator.CreateInstance(algType, new object[] { });
             if(!algClass.IsAvailable)
                 return;
             // Deviations use only the measured points that Compute fits.

@@ -47,8 +47,7 @@ namespace CoreObjects
             if (algType == null)
                 return false;
 
-            object[] parameters = new object[] { };
-            ICylinder3D algClass = (ICylinder3D)Activator.CreateInstance(algType, parameters);
+            ICylinder3D algClass = (ICylinder3D)Activator.CreateInstance(algType, new object[] { });
             if(!algClass.IsAvailable)
                 return false;
 
@@ -69,8 +68,7 @@ namespace CoreObjects
             if (algType == null)
                 return;
 
-            object[] parameters = new object[] { };
-            ICylinder3D algClass = (ICylinder3D)Activator.CreateInstance(algType, parameters);
+            ICylinder3D algClass = (ICylinder3D)Activator.CreateInstance(algType, new object[] { });
             // No IsAvailable check is made here, unlike in Compute, so deviations are computed
             // from whatever axis and radius the element currently holds.
             algClass.CalcDeviationParameters(new SharedDataStructures.Cylinder3D(this.BasePoint, this.Normal, this.value1), _selected, out maxAbsolutDistance, out minAbsolutDistance, out meanAbsolutDistance);
